@@ -1,0 +1,453 @@
+using System;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using UnityEngine;
+using System.Collections.Generic;
+using WordJoy;
+
+[System.Serializable]
+public class MsgInfo
+{
+	[System.NonSerialized]
+	public bool status;
+
+	public string info;
+
+	public string from;
+
+	public string to;
+
+	public int coin;
+
+	public string type;
+
+	public int id;
+
+
+	public override string ToString()
+	{
+		return string.Format("[MsgInfo]");
+	}
+}
+
+[System.Serializable]
+public class ConsumeMsgInfo
+{
+	public string info;
+	public int coin;
+	public int mid;
+}
+
+[System.Serializable]
+public class StarInfo
+{
+	public static string LEVEL = "level";
+	public static string DC = "dailyChallenge";
+
+	public string mark;
+	public string star;
+	public string name;
+
+	private Dictionary<string, int> data;
+	private bool _init = false;
+
+	public StarInfo(){}
+
+	public StarInfo(string mark, string name, int star) 
+	{
+		this.mark = mark;
+		this.star = star.ToString();
+		this.name = name;
+		init();
+	}
+
+	public int getStar(string _name)
+	{
+		init();
+		if (data.ContainsKey(_name))
+		{
+			return data[_name];
+		}
+		return 0;
+	}
+
+	public void setStar(string _name, int _count)
+	{
+		init();
+		data[_name] = _count;
+	}
+
+	public void init()
+	{
+		if (_init)
+		{
+			return;
+		}
+
+		data = new Dictionary<string, int>();
+		var names = name.Split(',');
+		var stars = star.Split(',');
+		for (int i = 0; i < names.Length; i++)
+		{
+			data[names[i]] = int.Parse(stars[i]);
+		}
+		_init = true;
+	}
+
+	public static string StarDictionaryToString(string mark, Dictionary<string, int> data)
+	{
+		string cacheString = "[";
+		foreach (string _mark in data.Keys)
+		{
+			if (cacheString.Length > 1)
+			{
+				cacheString += ";";
+			}
+			var _oneString = string.Format("[\"{0}\",{1},{2}]", mark, _mark, data[_mark]);
+			cacheString += _oneString;
+		}
+		cacheString += "]";
+		return cacheString;
+	}
+
+	public static Dictionary<string, int> StringToStarDictionary(string data)
+	{
+		Dictionary<string, int> dataDic = new Dictionary<string, int>();
+		try {
+			if (!string.IsNullOrEmpty(data))
+			{
+				var datas = data.Substring(1, data.Length - 2);
+				string[] cacheStrings;
+				if (datas.IndexOf(";") > 0)
+				{
+					cacheStrings = datas.Split(';');
+				}
+				else
+				{
+					cacheStrings = new string[]{datas};
+				}
+				for (int i = 0; i < cacheStrings.Length; i++) {
+					var _oneCache = JsonHelper.getArrayFromJson<string>(cacheStrings[i]);
+					dataDic[_oneCache[1]] = int.Parse(_oneCache[2]);
+				}
+			}
+		} catch (Exception) {
+		}
+		return dataDic;
+	}
+}
+
+public class UserInfoManager {
+	public static string CacheCoinPreKey = "cachecoinprekey";
+
+	public static string CacheLevelPreKey = "cachelevelprekey";
+
+	public static string CacheDailyPreKey = "cachedailyprekey";
+
+	private static UserInfoManager _instance;
+	private UserInfoManager() 
+	{
+		userInfo = new UserInfo();
+	}
+	public static UserInfoManager Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new UserInfoManager();
+			}
+			return _instance;
+		}
+	}
+
+	Dictionary<string, int> _catcheLevelStarInfo = new Dictionary<string, int>();
+
+	Dictionary<string, int> _catcheDailyStarInfo = new Dictionary<string, int>();
+
+	public UserInfo userInfo;
+
+	public void setUserInfo(UserInfo info) 
+	{
+		userInfo = info;
+		if (userInfo.level < 1)
+		{
+			userInfo.level = 1;
+		}
+		Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("coinsChanged", false));
+
+		syncCoin();
+
+		mergeCacheLevelAtStart();
+		Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("levelChanged", false));
+		syncLevel();
+
+		syncDailyLevel();
+	}
+
+	public bool alterCoin(int coinCount)
+	{
+		if (coinCount < 0 && userInfo.coin < -coinCount)
+		{
+			return false;
+		}
+
+		userInfo.coin += coinCount;
+		if (coinCount != 0)
+		{
+			Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("coinsChanged", coinCount > 0));
+		}
+
+		cacheCoin(coinCount);
+
+		syncCoin();
+		return true;
+	}
+
+	public void alterLocalCoin(int coinCount)
+	{
+		userInfo.coin += coinCount;
+		Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("coinsChanged", true));
+	}
+
+	public int alterLevel(string levelIndex, int star)
+	{	
+		if (string.IsNullOrEmpty(levelIndex) || star <= 0)
+		{
+			return 0;
+		}
+
+		int previousLevelStar = Instance.userInfo.getStar(StarInfo.LEVEL, levelIndex);
+		if (star > previousLevelStar)
+		{
+			userInfo.setStar(StarInfo.LEVEL, levelIndex, star);
+
+			if (!_catcheLevelStarInfo.ContainsKey(levelIndex) || _catcheLevelStarInfo[levelIndex] < star) {
+				_catcheLevelStarInfo[levelIndex] = star;
+			}
+
+			if (previousLevelStar <= 0)
+			{
+				userInfo.level ++;
+				WWWForm data = new WWWForm();
+				data.AddField("level",userInfo.level);
+				GameBase.Instance.request(URLConfig.GetUrl("/user/add/level"),data,null,null,false);
+			}
+
+			if (int.Parse(levelIndex) >= userInfo.level) {
+				userInfo.level = int.Parse(levelIndex) + 1;
+			}
+
+			cacheLevelToLocal();
+			syncLevel();
+		}
+
+		return star - previousLevelStar;
+	}
+
+	private string cacheLevelToLocal()
+	{
+		string cacheString = string.Empty;
+		if (_catcheLevelStarInfo.Count > 0)
+		{
+			var _levelStarString = StarInfo.StarDictionaryToString(StarInfo.LEVEL, _catcheLevelStarInfo);
+			PlayerPrefs.SetString(CacheLevelPreKey, _levelStarString);
+		}
+		return cacheString;
+	}
+
+
+	private Dictionary<string, int> getCacheLevel(string cacheKey, out string keys)
+	{
+		var levelName = PlayerPrefs.GetString(cacheKey, string.Empty);
+
+		var levelStarInfo = StarInfo.StringToStarDictionary(levelName);
+		if (levelStarInfo.Count <= 0)
+		{
+			PlayerPrefs.DeleteKey(cacheKey);
+		}
+
+		keys = string.Empty;
+		foreach (var item in levelStarInfo.Keys) {
+			keys += item + ",";
+		}
+		if (levelStarInfo.Count > 0)
+		{
+			keys = keys.Substring(0, keys.Length - 1);
+		}
+
+		return levelStarInfo;
+	}
+
+	private void mergeCacheLevelAtStart()
+	{
+		string keys = string.Empty;
+		var levelStarInfo = getCacheLevel(CacheLevelPreKey, out keys);
+
+		foreach (var item in levelStarInfo.Keys) {
+			userInfo.setStar(StarInfo.LEVEL, item, levelStarInfo[item]);
+
+			if (int.Parse(item) >= userInfo.level) {
+				userInfo.level = int.Parse(item) + 1;
+			}
+		}
+
+		var dcStarInfo = getCacheLevel(CacheDailyPreKey, out keys);
+		foreach (var item1 in dcStarInfo.Keys) {
+			userInfo.setStar(StarInfo.DC, item1, dcStarInfo[item1]);
+		}
+	}
+
+	private void syncLevel()
+	{
+		// sync level
+		string keys = string.Empty;
+		var cacheLevelStarInfo = getCacheLevel(CacheLevelPreKey, out keys);
+		var cacheLevel = PlayerPrefs.GetString(CacheLevelPreKey, string.Empty);
+		if (!string.IsNullOrEmpty(cacheLevel))
+		{
+			WWWForm data = new WWWForm();
+			data.AddField("data",cacheLevel);
+			GameBase.Instance.request(URLConfig.GetUrl("/user/batch/add/star"),data,(response) => 
+				{
+					syncLevelSucess(keys, response);
+				},
+				syncLevelFail, false);
+		}
+	}
+
+	private void syncLevelSucess(string cacheLevelStarSkeys, string response)
+	{
+		string[] levelKeys;
+		if (cacheLevelStarSkeys.IndexOf(',') > 0)
+		{
+			levelKeys = cacheLevelStarSkeys.Split(',');
+		}
+		else
+		{
+			levelKeys = new string[]{cacheLevelStarSkeys};
+		}
+		for (int i = 0; i < levelKeys.Length; i++) {
+			_catcheLevelStarInfo.Remove(levelKeys[i]);
+		}
+
+		cacheLevelToLocal();
+
+		Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("levelChanged", false));
+	}
+
+	private void syncLevelFail(string response)
+	{
+		DebugConfig.DebugLog("sync Level Fail");
+	}
+
+	private void cacheCoin(int coin) {
+		var localCoin = PlayerPrefs.GetInt(CacheCoinPreKey, 0);
+		localCoin += coin;
+		PlayerPrefs.SetInt(CacheCoinPreKey, localCoin);
+	}
+
+	private void syncCoin()
+	{
+		// sync coin
+		int cacheCoin = PlayerPrefs.GetInt(CacheCoinPreKey, 0);
+		if (cacheCoin != 0)
+		{
+			WWWForm data = new WWWForm();
+			data.AddField("coin",cacheCoin);
+			GameBase.Instance.request(URLConfig.GetUrl("/user/add/coin"),data,(response) => 
+				{
+					syncCoinSucess(cacheCoin, response);
+				},
+				syncCoinFail, false);
+		}
+	}
+
+	private void syncCoinSucess(int cacheCoin, string response)
+	{
+		NetResponseModel<UserInfo> result = JsonUtility.FromJson<NetResponseModel<UserInfo>>(response);
+		var userInfo1 = result.data;
+		userInfo.coin = userInfo1.coin;
+		var localCoin = PlayerPrefs.GetInt(CacheCoinPreKey, 0);
+		PlayerPrefs.SetInt(CacheCoinPreKey, localCoin - cacheCoin);
+		Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("coinsChanged", result.data.coin > 0));
+	}
+
+	private void syncCoinFail(string response)
+	{
+		DebugConfig.DebugLog("sync Coin Fail");
+	}
+
+	public void alterDailyLevel(string date, int star)
+	{	
+		if (string.IsNullOrEmpty(date) || star <= 0)
+		{
+			return;
+		}
+
+		int previousLevelStar = Instance.userInfo.getStar(StarInfo.DC, date);
+		if (star > previousLevelStar)
+		{
+			userInfo.setStar(StarInfo.DC, date, star);
+
+			if (!_catcheDailyStarInfo.ContainsKey(date) || _catcheDailyStarInfo[date] < star) {
+				_catcheDailyStarInfo[date] = star;
+			}
+
+			cacheDailyToLocal();
+			syncDailyLevel();
+		}
+	}
+
+	private void cacheDailyToLocal()
+	{
+		if (_catcheDailyStarInfo.Count > 0)
+		{
+			var _dcStarString = StarInfo.StarDictionaryToString(StarInfo.DC, _catcheDailyStarInfo);
+			PlayerPrefs.SetString(CacheDailyPreKey, _dcStarString);
+		}
+	}
+
+	private void syncDailyLevel()
+	{
+		// sync daily level
+		string keys = string.Empty;
+		var cacheLevelStarInfo = getCacheLevel(CacheDailyPreKey, out keys);
+		var cacheLevel = PlayerPrefs.GetString(CacheDailyPreKey, string.Empty);
+		if (!string.IsNullOrEmpty(cacheLevel))
+		{
+			WWWForm data = new WWWForm();
+			data.AddField("data",cacheLevel);
+			GameBase.Instance.request(URLConfig.GetUrl("/user/batch/add/star"),data,(response) => 
+				{
+					syncDailySucess(keys, response);
+				},
+				syncDaillFail, false);
+		}
+	}
+
+	private void syncDailySucess(string cacheDailyStarKeys, string response)
+	{
+		string[] levelKeys;
+		if (cacheDailyStarKeys.IndexOf(',') > 0)
+		{
+			levelKeys = cacheDailyStarKeys.Split(',');
+		}
+		else
+		{
+			levelKeys = new string[]{cacheDailyStarKeys};
+		}
+		for (int i = 0; i < levelKeys.Length; i++) {
+			_catcheDailyStarInfo.Remove(levelKeys[i]);
+		}
+
+		cacheDailyToLocal();
+
+		Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("dailyChanged", false));
+	}
+
+	private void syncDaillFail(string response)
+	{
+		DebugConfig.DebugLog("sync Daily Fail");
+	}
+}

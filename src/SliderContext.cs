@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class SliderContext : MonoBehaviour {
+    public Slider slider;
+    public Text context;
+    public TweenValue tweenValue;
+    private float targetValue;
+    /// <summary>
+    /// Value is added to the current value, not set; the label shows the target straight away while
+    /// the bar animates.
+    /// </summary>
+    public void SetValue(float value) {
+        targetValue = slider.value + value;
+        tweenValue.startPos = slider.value;
+        tweenValue.endPos = targetValue;
+        // The handler is added on every call, so it is attached once more each time.
+        tweenValue.OnValueChanged += AddSliderValue;
+        tweenValue.Play();
+        context.text = targetValue + "/" + slider.maxValue;
+    }
+    private void AddSliderValue(float targetValue) {
+        slider.value = targetValue;
+    }
+    public void SetScore(float start, float end) {
+        slider.minValue = start;
+        slider.maxValue = end;
+        // Starts the bar at 0 whatever minValue is.
+        slider.value = 0;
+        context.text = slider.value + "/" + slider.maxValue;
+    }
+    /// <summary>
+    /// True once the last target reached or passed the maximum, even before the animation ends.
+    /// </summary>
+    public bool IsFinish() {
+        if (targetValue >= slider.maxValue) {
+            return true;
+        }
+        return false;
+    }
+
+
+}
