@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using MelroVan;
+using WordJoy;
 
 /*** DailyChallenge的数据控制器 
  * */

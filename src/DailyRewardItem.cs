@@ -1,4 +1,3 @@
-using Db;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

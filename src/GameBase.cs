@@ -451,3 +451,219 @@ public class UserInfoManager {
 		DebugConfig.DebugLog("sync Daily Fail");
 	}
 }
+
+/// <summary>
+/// The first scene's behaviour: boots the game, carries every server request and texture download
+/// as a coroutine, drives the per-frame managers and the back key.
+/// </summary>
+public class GameBase : MonoBehaviour
+{
+	public static GameBase Instance;
+
+	/// <summary>
+	/// Set while the quit dialog is up, so the back key does not open a second one; PanelInfo
+	/// clears it when the player declines.
+	/// </summary>
+	public bool IsQuit;
+
+	void Awake()
+	{
+		Instance = this;
+		Loom.Initialize();
+		WJTimer.Initialize(this);
+	}
+
+	void Start()
+	{
+		WJAnalytics.wjAnalytics(WJAnalytics.StartGame);
+
+		registerPanels();
+
+		SDKIniter.Instance.start();
+
+		// The bundled or persisted config calls back at once; the server reply is only saved for
+		// the next start.
+		GameServerConfigInfoManager.Instance.syncWithServer(onServerConfig);
+	}
+
+	void Update()
+	{
+		MsgInfoManager.Instance.update();
+		WordjoyAdManager.Instance.update();
+
+		// Android back key
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			if (!IsQuit)
+			{
+				IsQuit = true;
+				PanelManager.Instance.PushPanel(new InfoContext(InfoContext.QUIT_GAME));
+			}
+		}
+	}
+
+	private void registerPanels()
+	{
+		PanelRegistry.Instance.Register(Constants.PanelConstants.HOME);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.LEVEL);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.SETTINGS);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.SHOP);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.INFO);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.CHAPTER_CLEAR);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.LEVEL_CLEAR);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.FRIEND);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_HELP);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.GAME_HELP);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_CLEAR);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_FINISH);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_SCORE_TIPS);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PVP_WIN);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PVP_LOST);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PVP_DRAW);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PVP_RECONNECT);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PRIVACY);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PUZZLE);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PVP);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.USER_INFO);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.MESSAGE);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.FIRST_GUIDE);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_REWARD);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.NEW_CHALLENGE);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PROCESSING);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.UNLOCK);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.UPDATE);
+		PanelRegistry.Instance.Register(Constants.PanelConstants.PROMOTION);
+	}
+
+	private void onServerConfig()
+	{
+		WJAnalytics.wjAnalytics(WJAnalytics.GetServerConfig);
+		LocalDataManager.Instance.checkWordData(onWordData);
+	}
+
+	private void onWordData()
+	{
+		GameDataManager.Instance.initWordsData();
+		WJAnalytics.wjAnalytics(WJAnalytics.GetWordData);
+		LoginManager.Instance.signUp(onSignUp);
+	}
+
+	/// <summary>
+	/// Runs after a failed sign-in too, so the game still reaches home.
+	/// </summary>
+	private void onSignUp(bool sucess)
+	{
+		Store.StoreManager.Instance.RequestProductInfos();
+		DailyChallengeManager.Instance.RequestDailyInfos();
+		if (sucess)
+		{
+			MsgInfoManager.Instance.receiveMsg();
+		}
+		StartCoroutine(gotoHome());
+	}
+
+	/// <summary>
+	/// The busy panel sits on the panel stack, so home is pushed once the start-up requests are
+	/// back; pushed earlier, the busy panel's pop would close home instead.
+	/// </summary>
+	private System.Collections.IEnumerator gotoHome()
+	{
+		while (LoadingTipManager.IsBusy)
+		{
+			yield return null;
+		}
+		WJAnalytics.wjAnalytics(WJAnalytics.GotoGameScene);
+		PanelManager.Instance.PushPanel(new HomeContext());
+	}
+
+	/// <summary>
+	/// POST sends the form as the body; GET puts its fields in the query string. The signed-in
+	/// user goes in the uid header. Either callback may be null.
+	/// </summary>
+	public void request(string url, WWWForm form, Action<string> onSuccess, Action<string> onFail, bool showBusy, string method = "POST")
+	{
+		StartCoroutine(doRequest(url, form, onSuccess, onFail, showBusy, method));
+	}
+
+	private System.Collections.IEnumerator doRequest(string url, WWWForm form, Action<string> onSuccess, Action<string> onFail, bool showBusy, string method)
+	{
+		UnityWebRequest www;
+		if (method == "GET")
+		{
+			if (form != null && form.data.Length > 0)
+			{
+				url += (url.IndexOf('?') < 0 ? "?" : "&") + System.Text.Encoding.UTF8.GetString(form.data);
+			}
+			www = UnityWebRequest.Get(url);
+		}
+		else
+		{
+			www = UnityWebRequest.Post(url, form);
+		}
+
+		string uid = UserInfoManager.Instance.userInfo.uid;
+		if (!string.IsNullOrEmpty(uid))
+		{
+			www.SetRequestHeader("uid", uid);
+		}
+
+		if (showBusy)
+		{
+			LoadingTipManager.AddRef();
+		}
+		yield return www.SendWebRequest();
+		// Released before the callbacks, which may push panels of their own.
+		if (showBusy)
+		{
+			LoadingTipManager.ReleaseRef();
+		}
+
+		bool fail = www.isNetworkError || www.isHttpError;
+		string result = fail ? www.error : www.downloadHandler.text;
+		www.Dispose();
+
+		if (fail)
+		{
+			DebugConfig.DebugLog("request fail: " + url + " " + result);
+			if (onFail != null)
+			{
+				onFail(result);
+			}
+		}
+		else if (onSuccess != null)
+		{
+			onSuccess(result);
+		}
+	}
+
+	public void loadTexture(string url, Action<Texture2D> onSuccess, Action<string> onFail)
+	{
+		StartCoroutine(doLoadTexture(url, onSuccess, onFail));
+	}
+
+	private System.Collections.IEnumerator doLoadTexture(string url, Action<Texture2D> onSuccess, Action<string> onFail)
+	{
+		UnityWebRequest www = UnityWebRequestTexture.GetTexture(url);
+		yield return www.SendWebRequest();
+
+		if (www.isNetworkError || www.isHttpError)
+		{
+			string error = www.error;
+			www.Dispose();
+			if (onFail != null)
+			{
+				onFail(error);
+			}
+		}
+		else
+		{
+			Texture2D texture = DownloadHandlerTexture.GetContent(www);
+			www.Dispose();
+			if (onSuccess != null)
+			{
+				onSuccess(texture);
+			}
+		}
+	}
+}

@@ -164,7 +164,7 @@ public class GameServerConfigInfoManager
         if (string.IsNullOrEmpty(jsonStr))
         {
             // When there is no persistent copy, the file bundled with the app is used.
-            TextAsset txt = Dalbenex.ResourceManager.Instance.LoadResource<TextAsset>("GameData/serverConfig", false);
+            TextAsset txt = ResourceManager.Instance.LoadResource<TextAsset>("GameData/serverConfig", false);
             jsonStr = txt.text;
         }
 

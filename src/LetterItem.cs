@@ -91,7 +91,7 @@ public class LetterItem : MonoBehaviour {
     /// set butter state
     /// </summary>
     /// <param name="isBuffer"></param>
-    public void SetButter(bool isBuffer) {
+    public void SetButter(bool isBuffer = true) {
         // Passing false also hides the butterfly, so this both sets and clears the state.
         isButter = isBuffer;
         imageButter.gameObject.SetActive(isBuffer);

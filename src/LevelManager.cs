@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using MelroVan;
+using WordJoy;
 /// <summary>
 /// Holds one LevelController component on this object, chosen by gameType and created lazily on
 /// first access to Controller.

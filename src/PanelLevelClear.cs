@@ -119,7 +119,7 @@ public class PanelLevelClear : AnimateInOutPanel
         else
         {
             PanelManager.Instance.PopPanel();
-            MelrovanAdManager.Instance.showInterstitialAd();
+            WordjoyAdManager.Instance.showInterstitialAd();
             // The next level is the current index plus one.
             LevelManager.Instance.PlayLevel(GameType.Normal, LevelHelper.GetLevelData(LevelManager.Instance.Controller.CurrLevelData.index + 1));
         }
@@ -129,7 +129,7 @@ public class PanelLevelClear : AnimateInOutPanel
     private void onRewardFinish()
     {
         PanelManager.Instance.PopPanel();
-        MelrovanAdManager.Instance.showInterstitialAd();
+        WordjoyAdManager.Instance.showInterstitialAd();
         LevelManager.Instance.PlayLevel(GameType.Normal, LevelHelper.GetLevelData(LevelManager.Instance.Controller.CurrLevelData.index + 1));
     }
 

@@ -83,9 +83,9 @@ public class PvpLevelController : LevelController {
         }
         _socketClosing = true;
 
-        // Once the clock runs out or the game has reached SetRoundOk or a later phase, no
+        // Once the clock runs out or the game has reached GameOk or a later phase, no
         // reconnect is tried and the failure message is shown instead.
-        if (PanelPvp.Instance.timerItem.currTime <= 0 || (int)PPWebMsgManager.Instance.gamePhase >= (int)GamePhase.SetRoundOk)
+        if (PanelPvp.Instance.timerItem.currTime <= 0 || (int)PPWebMsgManager.Instance.gamePhase >= (int)PPWebMsgManager.GamePhase.GameOk)
         {
             hideReconnectPanel();
             PanelManager.Instance.PushPanel(new MessageContext("Reconnect failure, please check the network."));

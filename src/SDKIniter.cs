@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dalbenex.Wordjoy;
 
 /// <summary>
 /// Starts the Facebook and purchase SDKs through a lazily created singleton.

@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum EaseType { 
-	Linear,
-	Spring
-}
-
 /// <summary>
 /// Subclasses must build info before calling base Play or Reverse. The runner uses info as it
 /// stands when the delay ends.

@@ -95,7 +95,7 @@ public class UnityAdManager
         if (result == ShowResult.Finished)
         {
             DebugConfig.DebugLog("获得金币激励");
-            MelrovanAdManager.Instance.RewardCoin();
+            WordjoyAdManager.Instance.RewardCoin();
         }
         else if (result == ShowResult.Skipped)
         {

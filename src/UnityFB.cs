@@ -4,7 +4,7 @@ using System;
 using Facebook.Unity;
 using Facebook.MiniJSON;
 using System.Collections.Generic;
-using DelegateForCallBack;
+using static DelegateForCallBack;
 
 /// <summary>
 /// Static wrapper over the Facebook SDK. Every call here fails until init has completed.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MelroVan;
+using WordJoy;
 using System.Collections.Generic;
 
 namespace Store
