@@ -50,6 +50,7 @@ static class Program
                 case "resume": Host.Pause(false); break;
                 case "back": Host.PressKey(KeyCode.Escape); Frame(); break;
                 case "screen": PrintScreen(); break;
+                case "dbgon": PanelHome.Instance.gameObject.SetActive(true); break;
                 case "tree": foreach (var r in SceneManager.GetActiveScene().GetRootGameObjects()) DebugTree.Dump(r.transform, ""); break;
                 case "quit": Environment.Exit(0); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
@@ -166,13 +167,13 @@ static class Program
         GameObject grid = GameObject.FindWithTag("Grid");
         if (grid != null && LineDrawer.instance != null && LineDrawer.instance.gameObject.activeInHierarchy)
         {
-            Console.WriteLine("Grid");
-            foreach (LetterPointItem item in grid.GetComponent<WordGrid>().letterItem)
+            List<string> letters = grid.GetComponent<WordGrid>().letterItem
+                .Where(item => item != null && item.gameObject.activeInHierarchy && item.image != null && item.image.sprite != null)
+                .Select(item => "  letter: " + item.image.sprite.name).ToList();
+            if (letters.Count > 0)
             {
-                if (item != null && item.gameObject.activeInHierarchy && item.image != null && item.image.sprite != null)
-                {
-                    Console.WriteLine("  letter: " + item.image.sprite.name);
-                }
+                Console.WriteLine("Grid");
+                letters.ForEach(Console.WriteLine);
             }
         }
         if (loose.Count > 0)

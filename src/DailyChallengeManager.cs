@@ -103,7 +103,7 @@ public class DailyChallengeManager {
 
         WWWForm form = new WWWForm();
         form.AddField("tz", LoginManager.Instance.getTimeZone());
-        GameBase.Instance.request(URLConfig.GetUrl("/today/challenge"), null,
+        GameBase.Instance.request(URLConfig.GetUrl("/today/challenge"), form,
             response =>
             {
                 Success(response);

@@ -175,24 +175,10 @@ namespace UnityEngine
             {
                 if (length == null)
                 {
-                    return current ?? Serializer.NewList(type, 0);
+                    return current ?? Serializer.NewList(type, 0, null);
                 }
                 IList old = (IList)current;
-                IList list = Serializer.NewList(type, length.Value);
-                for (int i = 0; i < length; i++)
-                {
-                    object e = Blank(element, old != null && i < old.Count ? old[i] : null, null, name + i, owner)
-                        ?? (element.IsValueType ? Activator.CreateInstance(element) : null);
-                    if (type.IsArray)
-                    {
-                        list[i] = e;
-                    }
-                    else
-                    {
-                        list.Add(e);
-                    }
-                }
-                return list;
+                return Serializer.NewList(type, length.Value, i => Blank(element, old != null && i < old.Count ? old[i] : null, null, name + i, owner));
             }
             if (current != null)
             {
@@ -275,7 +261,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            return (t.Attributes & TypeAttributes.Serializable) != 0;
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         /// <summary>The fields Unity serializes, base class first. For Instantiate (clone) an engine
@@ -294,7 +280,7 @@ namespace UnityEngine
                     }
                     bool engineState = clone && t.Assembly == typeof(Object).Assembly;
                     list.InsertRange(0, t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                        .Where(f => !f.IsInitOnly && (engineState || !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))));
+                        .Where(f => !f.IsInitOnly && (engineState || !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))));
                 }
                 fields[(type, clone)] = list;
             }
@@ -311,9 +297,24 @@ namespace UnityEngine
             return ctor == null ? null : ctor.Invoke(null);
         }
 
-        internal static IList NewList(Type type, int length)
+        /// <summary>An array or List of the given length, element i from element(i) (null = the default).</summary>
+        internal static IList NewList(Type type, int length, Func<int, object> element)
         {
-            return type.IsArray ? Array.CreateInstance(type.GetElementType(), length) : (IList)Activator.CreateInstance(type);
+            Type e = ElementType(type);
+            IList list = type.IsArray ? Array.CreateInstance(e, length) : (IList)Activator.CreateInstance(type);
+            for (int i = 0; i < length; i++)
+            {
+                object value = element(i) ?? (e.IsValueType ? Activator.CreateInstance(e) : null);
+                if (type.IsArray)
+                {
+                    list[i] = value;
+                }
+                else
+                {
+                    list.Add(value);
+                }
+            }
+            return list;
         }
 
         /// <summary>A serialized value copied for Instantiate; objects inside the copied tree map to the copy.</summary>
@@ -333,20 +334,7 @@ namespace UnityEngine
             if (ElementType(type) != null)
             {
                 IList from = (IList)value;
-                IList to = NewList(type, from.Count);
-                for (int i = 0; i < from.Count; i++)
-                {
-                    object e = Copy(from[i], map, depth + 1);
-                    if (type.IsArray)
-                    {
-                        to[i] = e;
-                    }
-                    else
-                    {
-                        to.Add(e);
-                    }
-                }
-                return to;
+                return NewList(type, from.Count, i => Copy(from[i], map, depth + 1));
             }
             object copy = depth > 10 || !IsSerializable(type) ? null : New(type);
             if (copy == null)
@@ -409,20 +397,7 @@ namespace UnityEngine
                 {
                     return current;
                 }
-                IList list = Serializer.NewList(type, array.Count);
-                for (int i = 0; i < array.Count; i++)
-                {
-                    object e = Read(array[i], element, element.IsValueType ? Activator.CreateInstance(element) : null);
-                    if (type.IsArray)
-                    {
-                        list[i] = e;
-                    }
-                    else
-                    {
-                        list.Add(e);
-                    }
-                }
-                return list;
+                return Serializer.NewList(type, array.Count, i => Read(array[i], element, null));
             }
             JObject obj = token as JObject;
             object target = obj == null ? null : current ?? Serializer.New(type);

@@ -135,7 +135,7 @@ namespace Facebook.Unity
             FacebookUser user = FindUser(Environment.GetEnvironmentVariable("FB_USER"));
             if (!IsInitialized || user == null)
             {
-                Answer(callback, Outcome(false), null);
+                Answer(callback, Outcome(false));
                 return;
             }
             List<string> granted = permissions == null ? new List<string>() : permissions.ToList();
@@ -143,7 +143,7 @@ namespace Facebook.Unity
             Dictionary<string, object> raw = Outcome(true);
             raw["user_id"] = user.id;
             raw["permissions"] = string.Join(",", granted);
-            Answer(callback, raw, null);
+            Answer(callback, raw);
         }
 
         public static void LogOut()
@@ -159,7 +159,7 @@ namespace Facebook.Unity
                 raw["posted"] = true;
                 Debug.Log("Facebook: shared " + contentURL);
             }
-            Answer(callback, raw, null);
+            Answer(callback, raw);
         }
 
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
@@ -171,7 +171,7 @@ namespace Facebook.Unity
                 raw["request"] = raw["callback_id"];
                 raw["to"] = to == null ? new List<string>() : to.ToList();
             }
-            Answer(callback, raw, null);
+            Answer(callback, raw);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData = null)
@@ -184,18 +184,18 @@ namespace Facebook.Unity
             FacebookUser me = IsLoggedIn ? FindUser(AccessToken.CurrentAccessToken.UserId) : null;
             FacebookUser user = path == "me" ? me : FindUser(path);
             if (me == null)
-                callback(new Result(null, "Graph request refused: no user is logged in", null));
+                callback(new Result(null, "Graph request refused: no user is logged in"));
             else if (method != HttpMethod.GET)
-                callback(new Result(null, "The stand-in Graph API answers GET requests only", null));
+                callback(new Result(null, "The stand-in Graph API answers GET requests only"));
             else if (path == "me/friends")
             {
                 List<object> friends = me.friends.Select(FindUser).Where(f => f != null).Select(f => (object)UserJson(f, fields, width, height)).ToList();
-                callback(new Result(new Dictionary<string, object> { { "data", friends } }, null, null));
+                callback(new Result(new Dictionary<string, object> { { "data", friends } }, null));
             }
             else if (user == null)
-                callback(new Result(null, "Unsupported get request. Object with ID '" + path + "' does not exist", null));
+                callback(new Result(null, "Unsupported get request. Object with ID '" + path + "' does not exist"));
             else
-                callback(new Result(UserJson(user, fields, width, height), null, null));
+                callback(new Result(UserJson(user, fields, width, height), null));
         }
 
         public static class Mobile
@@ -208,7 +208,7 @@ namespace Facebook.Unity
                     raw["didComplete"] = true;
                     Debug.Log("Facebook: app invite sent for " + appLinkUrl);
                 }
-                Answer(callback, raw, null);
+                Answer(callback, raw);
             }
         }
 
@@ -227,10 +227,10 @@ namespace Facebook.Unity
             return raw;
         }
 
-        static void Answer<T>(FacebookDelegate<T> callback, Dictionary<string, object> raw, string error) where T : IResult
+        static void Answer<T>(FacebookDelegate<T> callback, Dictionary<string, object> raw) where T : IResult
         {
             if (callback != null)
-                callback((T)(IResult)new Result(raw, error, null));
+                callback((T)(IResult)new Result(raw, null));
         }
 
         /// <summary>The field names a Graph query asks for: "fields=picture.height(200),name" gives picture and name.</summary>
@@ -268,10 +268,9 @@ namespace Facebook.Unity
 
         class Result : IGraphResult, ILoginResult, IShareResult, IAppInviteResult, IAppRequestResult
         {
-            public Result(Dictionary<string, object> raw, string error, Texture2D texture)
+            public Result(Dictionary<string, object> raw, string error)
             {
                 Error = error;
-                Texture = texture;
                 if (raw != null)
                 {
                     RawResult = Json.Serialize(raw);
@@ -284,7 +283,8 @@ namespace Facebook.Unity
             public IDictionary<string, object> ResultDictionary { get; private set; }
             public string RawResult { get; private set; }
             public bool Cancelled { get; private set; }
-            public Texture2D Texture { get; private set; }
+            /// <summary>Set only when a Graph answer is image data; the stand-in's answers are all JSON.</summary>
+            public Texture2D Texture { get { return null; } }
         }
     }
 }

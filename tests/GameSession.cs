@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+// Runs the server stand-in and the example the way a user does: commands in, printed screen out.
+public sealed class GameSession : IDisposable
+{
+    static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", ".."));
+    static readonly string Config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+
+    readonly Process server;
+    public readonly int Port;
+    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"));
+    public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
+
+    public GameSession()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        server = Start("stubs/GameServer", "GameServer", "--urls http://localhost:" + Port, null);
+        string line;
+        while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("Now listening on"))
+        {
+        }
+        server.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
+    }
+
+    /// <summary>Runs the game with these commands, one a line, and returns all it printed.</summary>
+    public string Play(params string[] commands)
+    {
+        var env = new Dictionary<string, string>(Settings)
+        {
+            ["http_proxy"] = "http://localhost:" + Port,
+            ["PERSISTENT_DATA_PATH"] = DataPath
+        };
+        Process game = Start("example", "Example", "", env);
+        var error = game.StandardError.ReadToEndAsync();
+        foreach (string command in commands)
+        {
+            game.StandardInput.WriteLine(command);
+        }
+        game.StandardInput.Close();
+        string output = game.StandardOutput.ReadToEnd();
+        if (!game.WaitForExit(120000))
+        {
+            game.Kill(true);
+        }
+        return output + error.Result;
+    }
+
+    static Process Start(string folder, string name, string arguments, Dictionary<string, string> env)
+    {
+        var info = new ProcessStartInfo("dotnet", Path.Combine(Root, folder, "bin", Config, "net10.0", name + ".dll") + " " + arguments)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false
+        };
+        if (env != null)
+        {
+            foreach (var pair in env)
+            {
+                info.Environment[pair.Key] = pair.Value;
+            }
+        }
+        return Process.Start(info);
+    }
+
+    public void Dispose()
+    {
+        server.Kill(true);
+        server.WaitForExit();
+        if (Directory.Exists(DataPath))
+        {
+            Directory.Delete(DataPath, true);
+        }
+    }
+}
