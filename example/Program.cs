@@ -50,8 +50,6 @@ static class Program
                 case "resume": Host.Pause(false); break;
                 case "back": Host.PressKey(KeyCode.Escape); Frame(); break;
                 case "screen": PrintScreen(); break;
-                case "dbgon": PanelHome.Instance.gameObject.SetActive(true); break;
-                case "tree": foreach (var r in SceneManager.GetActiveScene().GetRootGameObjects()) DebugTree.Dump(r.transform, ""); break;
                 case "quit": Environment.Exit(0); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
@@ -275,13 +273,5 @@ static class Program
     static bool Same(string a, string b)
     {
         return a != null && string.Equals(a.Replace("(Clone)", "").Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
-    }
-}
-static class DebugTree
-{
-    public static void Dump(UnityEngine.Transform t, string indent)
-    {
-        System.Console.WriteLine(indent + t.gameObject.name + (t.gameObject.activeSelf ? "" : " [off]") + " {" + string.Join(",", System.Linq.Enumerable.Select(t.GetComponents<UnityEngine.Component>(), c => c.GetType().Name)) + "}");
-        foreach (UnityEngine.Transform c in t) Dump(c, indent + "  ");
     }
 }
