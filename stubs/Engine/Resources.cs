@@ -66,23 +66,29 @@ namespace UnityEngine
     /// design.md "Prefabs, scenes and art"). Array lengths come from Resources/ViewData.json.</summary>
     static class Blanks
     {
-        static Dictionary<string, int> viewData;
+        static Dictionary<string, JToken> viewData;
         static int depth;
 
         /// <summary>A prefab asset (not in the scene) carrying the game's MonoBehaviour of its name.</summary>
         internal static GameObject Prefab(string name)
         {
             GameObject go = new GameObject(name, false) { blank = true };
-            Type behaviour = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == typeof(Object).Assembly.GetName().Name))
-                .SelectMany(Types)
-                .FirstOrDefault(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract && !t.ContainsGenericParameters
-                    && string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
+            Type behaviour = Behaviour(name);
             if (behaviour != null)
             {
                 go.AddComponent(behaviour);
             }
             return go;
+        }
+
+        /// <summary>The game's MonoBehaviour of that name, ignoring case.</summary>
+        static Type Behaviour(string name)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => a.GetReferencedAssemblies().Any(r => r.Name == typeof(Object).Assembly.GetName().Name))
+                .SelectMany(Types)
+                .FirstOrDefault(t => t.IsSubclassOf(typeof(MonoBehaviour)) && !t.IsAbstract && !t.ContainsGenericParameters
+                    && string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         static IEnumerable<Type> Types(Assembly assembly)
@@ -129,6 +135,15 @@ namespace UnityEngine
         {
             component.OnBlank();
             FillFields(component, component.GetType(), component.gameObject);
+            // A prefab's child components that its script looks for (view data "Type": ["Child", ...]).
+            JToken children;
+            if (ViewData().TryGetValue(component.GetType().Name, out children))
+            {
+                foreach (string child in children.Values<string>())
+                {
+                    Child(component.gameObject, child).AddComponent(Behaviour(child));
+                }
+            }
         }
 
         /// <summary>Gives the game's serialized fields blanks of their type.</summary>
@@ -188,13 +203,15 @@ namespace UnityEngine
                 }
                 return current;
             }
+            // Each field's object sits in a container of its own, so code that hides a field's parent
+            // hides only that container, as in the prefabs.
             if (type == typeof(GameObject))
             {
-                return Child(owner, name);
+                return Child(Child(owner, name + " parent"), name);
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                return type.IsAbstract ? null : Child(owner, name).AddComponent(type);
+                return type.IsAbstract ? null : Child(Child(owner, name + " parent"), name).AddComponent(type);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
@@ -211,22 +228,27 @@ namespace UnityEngine
         /// <summary>The view data's length for "Type.field", the type or one of its bases.</summary>
         static int? Length(Type type, string field)
         {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                JToken n;
+                if (ViewData().TryGetValue(t.Name + "." + field, out n))
+                {
+                    return (int)n;
+                }
+            }
+            return null;
+        }
+
+        static Dictionary<string, JToken> ViewData()
+        {
             if (viewData == null)
             {
                 string file = Path.Combine(AppContext.BaseDirectory, "Resources", "ViewData.json");
                 viewData = File.Exists(file)
-                    ? JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file))
-                    : new Dictionary<string, int>();
+                    ? JsonConvert.DeserializeObject<Dictionary<string, JToken>>(File.ReadAllText(file))
+                    : new Dictionary<string, JToken>();
             }
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                int n;
-                if (viewData.TryGetValue(t.Name + "." + field, out n))
-                {
-                    return n;
-                }
-            }
-            return null;
+            return viewData;
         }
     }
 
