@@ -9,7 +9,7 @@ using System.Net.Sockets;
 public sealed class GameSession : IDisposable
 {
     static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", ".."));
-    static readonly string Config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+    static readonly string Config = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
 
     readonly Process server;
     public readonly int Port;
@@ -51,6 +51,20 @@ public sealed class GameSession : IDisposable
             game.Kill(true);
         }
         return output + error.Result;
+    }
+
+    /// <summary>The screens printed in this output, in order.</summary>
+    public static List<string> Screens(string output)
+    {
+        var screens = new List<string>();
+        int start;
+        while ((start = output.IndexOf("=== screen ===")) >= 0)
+        {
+            int end = output.IndexOf("=== end ===", start);
+            screens.Add(output.Substring(start, end - start));
+            output = output.Substring(end);
+        }
+        return screens;
     }
 
     static Process Start(string folder, string name, string arguments, Dictionary<string, string> env)
