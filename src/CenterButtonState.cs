@@ -75,7 +75,7 @@ public class CenterButtonState : MonoBehaviour
 
     public void OnClickNoADS()
     {
-        Purchaser.GetInstance().purchase("wordjoy_noads");
+        Purchaser.GetInstance().purchase("melrovan_noads");
         WJAnalytics.wjAnalytics(WJAnalytics.ClickHomeNoads, 1);
     }
 

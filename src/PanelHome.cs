@@ -314,7 +314,7 @@ public class PanelHome : AnimateOutPanel
 
     public void OnClickNoad()
     {
-        Purchaser.GetInstance().purchase("wordjoy_noads");
+        Purchaser.GetInstance().purchase("melrovan_noads");
 		WJAnalytics.wjAnalytics(WJAnalytics.ClickHomeNoads);
     }
 

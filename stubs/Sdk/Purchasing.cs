@@ -197,7 +197,7 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// The store behind UnityPurchasing: it knows the registered products but no prices, and it takes no
+    /// The store behind UnityPurchasing: it knows the registered products but no prices (a null localized price), and it takes no
     /// payment. Every purchase fails with PaymentDeclined unless StandInPays is set (only a test's own call
     /// sets it); then the purchase goes to ProcessPurchase with a receipt. Nothing has been bought before,
     /// so there is nothing to restore.
@@ -215,7 +215,7 @@ namespace UnityEngine.Purchasing
         {
             this.listener = listener;
             products = new ProductCollection(definitions.Select(d =>
-                new Product(d, new ProductMetadata(d.id, "", "USD", 0m, ""), true)).ToArray());
+                new Product(d, new ProductMetadata(d.id, "", "USD", 0m, null), true)).ToArray());
         }
 
         public ProductCollection products { get; private set; }
