@@ -33,10 +33,16 @@ public sealed class GameSession : IDisposable
     /// <summary>Runs the game with these commands, one a line, and returns all it printed.</summary>
     public string Play(params string[] commands)
     {
+        return PlayAs(null, commands);
+    }
+
+    /// <summary>Runs the game as another player of the same server: null is the session's own, a name has its own data folder in DataPath.</summary>
+    public string PlayAs(string player, params string[] commands)
+    {
         var env = new Dictionary<string, string>(Settings)
         {
             ["http_proxy"] = "http://localhost:" + Port,
-            ["PERSISTENT_DATA_PATH"] = DataPath
+            ["PERSISTENT_DATA_PATH"] = player == null ? DataPath : Path.Combine(DataPath, player)
         };
         Process game = Start("example", "Example", "", env);
         var error = game.StandardError.ReadToEndAsync();

@@ -2,6 +2,7 @@
 // user the FB_USER setting names; Graph calls answer from a small user table: the JSON file the FB_USERS
 // setting names ([{"id","name","picture","friends":[ids]}]) plus whatever a test adds to FB.StandInUsers.
 // Dialogs (share, invite, requests) show nothing: they report done when a user is logged in, else cancelled.
+// As the SDK keeps its access token on the device, the login is kept in the persistent-data folder until LogOut.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -120,6 +121,11 @@ namespace Facebook.Unity
             string file = Environment.GetEnvironmentVariable("FB_USERS");
             if (!IsInitialized && !string.IsNullOrEmpty(file))
                 StandInUsers.AddRange(JsonSerializer.Deserialize<List<FacebookUser>>(File.ReadAllText(file)));
+            if (!IsInitialized && File.Exists(TokenFile))
+            {
+                string[] kept = File.ReadAllLines(TokenFile);
+                AccessToken.CurrentAccessToken = new AccessToken(kept[0], kept[1].Split(',', StringSplitOptions.RemoveEmptyEntries));
+            }
             IsInitialized = true;
             if (onInitComplete != null)
                 onInitComplete();
@@ -140,6 +146,7 @@ namespace Facebook.Unity
             }
             List<string> granted = permissions == null ? new List<string>() : permissions.ToList();
             AccessToken.CurrentAccessToken = new AccessToken(user.id, granted);
+            File.WriteAllLines(TokenFile, new[] { user.id, string.Join(",", granted) });
             Dictionary<string, object> raw = Outcome(true);
             raw["user_id"] = user.id;
             raw["permissions"] = string.Join(",", granted);
@@ -149,7 +156,10 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
+            File.Delete(TokenFile);
         }
+
+        static string TokenFile { get { return Path.Combine(Application.persistentDataPath, "facebook-token"); } }
 
         public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
         {
