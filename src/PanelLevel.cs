@@ -32,6 +32,9 @@ public class PanelLevel : AnimateInOutPanel
     public override void OnEnter(BaseContext context)
     {
         transform.SetParent(PanelHome.Instance.levelDailyParent, false);
+        // Shown before the refill: a closed panel is inactive, and its rows are looked up and
+        // expanded below.
+        SetActive(true);
 
         WordJoyDataModel model = GameDataManager.Instance.wordJoyDataModel;
         // totalCount must be set before RefillCells so the scroll rect knows how many chapters

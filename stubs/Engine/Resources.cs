@@ -161,7 +161,10 @@ namespace UnityEngine
                     if (f.DeclaringType.Assembly != typeof(Object).Assembly)
                     {
                         object value = f.GetValue(target);
-                        object blank = Blank(f.FieldType, value, Length(target.GetType(), f.Name), f.Name, owner);
+                        JToken data = Data(target.GetType(), f.Name);
+                        // A serialized string takes the view data's value ("Type.field": "text").
+                        object blank = f.FieldType == typeof(string) && data != null ? (string)data
+                            : Blank(f.FieldType, value, (int?)data, f.Name, owner);
                         if (!ReferenceEquals(blank, value))
                         {
                             f.SetValue(target, blank);
@@ -225,15 +228,15 @@ namespace UnityEngine
             return instance;
         }
 
-        /// <summary>The view data's length for "Type.field", the type or one of its bases.</summary>
-        static int? Length(Type type, string field)
+        /// <summary>The view data's value for "Type.field", the type or one of its bases.</summary>
+        internal static JToken Data(Type type, string field)
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
                 JToken n;
                 if (ViewData().TryGetValue(t.Name + "." + field, out n))
                 {
-                    return (int)n;
+                    return n;
                 }
             }
             return null;

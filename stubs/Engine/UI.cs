@@ -286,6 +286,12 @@ namespace UnityEngine.UI
 
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
         public Constraint constraint { get; set; }
+
+        internal override void OnBlank()
+        {
+            // A blank grid takes its constraint from the view data ("GridLayoutGroup.constraint").
+            constraint = Blanks.Data(GetType(), "constraint")?.ToObject<Constraint>() ?? constraint;
+        }
     }
 
     public class VerticalLayoutGroup : UIBehaviour { }
