@@ -1,7 +1,7 @@
 // The host's part: what the Unity player and its first scene would provide. It points the game at the
 // server through http_proxy, builds the first scene (Scene.cs), runs the frame loop, turns commands read
 // one a line from stdin into taps, swipes, waits, pause/resume and the back key, and prints the screen.
-//   tap <name>        click the active, interactable button with that object name or text (any case)
+//   tap <name>        click the active, interactable button (or flip the toggle) with that object name or text (any case)
 //   swipe <LETTERS>   drag a finger over the letter tiles in that order and let go
 //   wait <seconds>    run the game for that much game time (30 frames a second)
 //   pause | resume    the app goes to the background / comes back
@@ -87,10 +87,10 @@ static class Program
     static void Tap(string name)
     {
         // Among the matches the last in hierarchy order is the one drawn on top.
-        Button hit = null;
+        Selectable hit = null;
         foreach (GameObject go in Visible())
         {
-            foreach (Button button in go.transform.GetComponents<Button>())
+            foreach (Selectable button in go.transform.GetComponents<Button>().Concat<Selectable>(go.transform.GetComponents<Toggle>()))
             {
                 if (button.interactable && (Same(go.name, name) || Texts(go).Any(t => Same(t.text, name))))
                 {
@@ -103,7 +103,14 @@ static class Program
             Console.WriteLine("no button " + name);
             return;
         }
-        hit.onClick.Invoke();
+        if (hit is Toggle toggle)
+        {
+            toggle.isOn = !toggle.isOn;
+        }
+        else
+        {
+            ((Button)hit).onClick.Invoke();
+        }
         Frame();
     }
 
@@ -221,6 +228,10 @@ static class Program
             foreach (Button button in go.transform.GetComponents<Button>())
             {
                 items.Add("  button: " + go.name.Replace("(Clone)", "") + (button.interactable ? "" : " (disabled)"));
+            }
+            foreach (Toggle toggle in go.transform.GetComponents<Toggle>())
+            {
+                items.Add("  toggle: " + go.name.Replace("(Clone)", "") + (toggle.isOn ? " on" : " off"));
             }
         }
         foreach (Transform child in node)

@@ -276,8 +276,14 @@ public class AnimationManager : MonoBehaviour
     }
 
 
+    /// <summary>
+    /// Each tip is its own prefab, named after its type; FirstGuideTips lifts the given objects
+    /// into its slots over a shadow until the next press.
+    /// </summary>
     public void ShowFirstGuideTips(FirstGuideType type,params GameObject[] go)
     {
+        GameObject tips = ResourceManager.Instance.GetObject("Item/" + type);
+        tips.GetComponent<FirstGuideTips>().SetData(go);
     }
 
 

@@ -575,6 +575,15 @@ public class GameBase : MonoBehaviour
 		}
 		WJAnalytics.wjAnalytics(WJAnalytics.GotoGameScene);
 		PanelManager.Instance.PushPanel(new HomeContext());
+
+		// The first start after an update pays the update reward once (a new player has no version
+		// kept). It waits for home's own pop-up, so that it lies on top and its close pops itself.
+		yield return new WaitForSeconds(1f);
+		if (float.Parse(PlayerPrefs.GetString("LastAppVersion", GlobalConfig.APP_V)) < float.Parse(GlobalConfig.APP_V))
+		{
+			PanelManager.Instance.PushPanel(new MessageContext(MessageContext.UPDATE_SUCCESS));
+		}
+		PlayerPrefs.SetString("LastAppVersion", GlobalConfig.APP_V);
 	}
 
 	/// <summary>

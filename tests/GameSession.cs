@@ -16,13 +16,14 @@ public sealed class GameSession : IDisposable
     public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"));
     public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
 
-    public GameSession()
+    /// <summary>serverArgs: settings for the server stand-in, e.g. "--APP_V 2.0".</summary>
+    public GameSession(string serverArgs = "")
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         Port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        server = Start("stubs/GameServer", "GameServer", "--urls http://localhost:" + Port, null);
+        server = Start("stubs/GameServer", "GameServer", "--urls http://localhost:" + Port + " " + serverArgs, null);
         string line;
         while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("Now listening on"))
         {

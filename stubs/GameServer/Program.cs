@@ -25,7 +25,8 @@ if (string.IsNullOrEmpty(builder.Configuration["urls"]))
 }
 builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 var app = builder.Build();
-var server = new Server(app.Configuration.GetValue("StartCoin", 100));
+// APP_V (a setting, e.g. --APP_V 2.0) stands for a newer release on the store.
+var server = new Server(app.Configuration.GetValue("StartCoin", 100), app.Configuration["APP_V"]);
 var pvp = new Pvp(server);
 app.UseWebSockets();
 
@@ -182,12 +183,14 @@ class Server
     readonly List<Msg> msgs = new List<Msg>();
     int userSeq = 1000, msgSeq;
 
-    public Server(int startCoin)
+    public Server(int startCoin, string appVersion)
     {
         this.startCoin = startCoin;
         var dir = Path.Combine(AppContext.BaseDirectory, "Data");
-        ConfigText = File.ReadAllText(Path.Combine(dir, "serverConfig.json"));
-        Config = JsonNode.Parse(ConfigText)["data"];
+        var config = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "serverConfig.json")));
+        config["data"]["APP_V"] = appVersion ?? (string)config["data"]["APP_V"];
+        ConfigText = config.ToJsonString();
+        Config = config["data"];
         WordsText = File.ReadAllText(Path.Combine(dir, "words.json"));
         Words = JsonNode.Parse(WordsText);
         WordsVersion = (string)Words["version"];
