@@ -278,6 +278,8 @@ public class AnimationManager : MonoBehaviour
 
     public void ShowFirstGuideTips(FirstGuideType type,params GameObject[] go)
     {
+        // One overlay prefab per tip; it lifts the given buttons above its shadow until the next press.
+        ResourceManager.Instance.GetObject("Item/" + type).GetComponent<FirstGuideTips>().SetData(go);
     }
 
 

@@ -123,9 +123,16 @@ public class PanelPuzzle : AnimateInOutPanel
         }
     }
 
+    /// <summary>
+    /// count is the stars lost to mistakes: the first currStars.Length - count stay lit.
+    /// </summary>
     public void SetStars(int count)
     {
-
+        currStarParent.SetActive(true);
+        for (int i = 0; i < currStars.Length; i++)
+        {
+            currStars[i].SetActive(i < currStars.Length - count);
+        }
     }
 
     public void HideStar()

@@ -118,6 +118,11 @@ namespace UnityEngine
         {
             if (go.blank && Object.Alive(go) && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
             {
+                // Made once: asked again while inactive (GetComponentInChildren), it is the same one.
+                foreach (T made in go.components.OfType<T>())
+                {
+                    return made;
+                }
                 return (T)(object)go.AddComponent(typeof(T));
             }
             return default(T);
