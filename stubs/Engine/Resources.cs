@@ -118,6 +118,11 @@ namespace UnityEngine
         {
             if (go.blank && Object.Alive(go) && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
             {
+                // Made once: asked again while inactive (GetComponentInChildren), it is the same one.
+                foreach (T made in go.components.OfType<T>())
+                {
+                    return made;
+                }
                 return (T)(object)go.AddComponent(typeof(T));
             }
             return default(T);
@@ -141,6 +146,15 @@ namespace UnityEngine
             {
                 foreach (string child in children.Values<string>())
                 {
+                    // "button:Method" is a button the prefab wires to the script's method (a persistent onClick).
+                    string[] wired = child.Split(':');
+                    if (wired.Length == 2)
+                    {
+                        GameObject button = Child(component.gameObject, wired[0]);
+                        button.AddComponent<UI.Button>();
+                        button.AddComponent<PersistentCall>().method = wired[1];
+                        continue;
+                    }
                     Child(component.gameObject, child).AddComponent(Behaviour(child));
                 }
             }
@@ -249,6 +263,17 @@ namespace UnityEngine
                     : new Dictionary<string, JToken>();
             }
             return viewData;
+        }
+    }
+
+    /// <summary>A placeholder button's persistent onClick call to its owner's method (kept by Instantiate).</summary>
+    class PersistentCall : MonoBehaviour
+    {
+        internal string method;
+
+        void Awake()
+        {
+            GetComponent<UI.Button>().onClick.AddListener(() => transform.parent.gameObject.SendMessage(method, null));
         }
     }
 
