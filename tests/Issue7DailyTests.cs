@@ -76,3 +76,135 @@ public class Issue7DailyTests
         }
     }
 }
+
+// The daily rules through the game's classes, on a bare scene.
+[Collection("InProcess")]
+public class Issue7DailyRuleTests
+{
+    public Issue7DailyRuleTests()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "issue7-rules"));
+        if (GameObject.Find("CanvasRoot") == null)
+        {
+            var canvas = new GameObject("CanvasRoot");
+            foreach (string layer in new[] { "Main", "Pop", "Loading", "Tips" })
+            {
+                new GameObject(layer).transform.SetParent(canvas.transform, false);
+            }
+        }
+        if (GameBase.Instance == null)
+        {
+            // Inactive once awake: its requests do not start.
+            new GameObject("GameBase").AddComponent<GameBase>().gameObject.SetActive(false);
+        }
+        if (AnimationManager.Instance == null)
+        {
+            var animation = new GameObject("AnimationManager");
+            animation.SetActive(false);
+            animation.AddComponent<AnimationManager>().maskPanel = new GameObject("Mask");
+            animation.SetActive(true);
+        }
+        PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_REWARD);
+        GameServerConfigInfoManager.Instance.serverInfo = JsonUtility.FromJson<NetResponseModel<GameServerConfigInfoModel>>(
+            Resources.Load<TextAsset>("GameData/serverConfig").text).data;
+    }
+
+    [Fact]
+    public void TheSignInRewardPaysTheServersDayOfTheWeekAndTheLastAmountAfterIt()
+    {
+        foreach (var day in new[] { (alive: 3, first: 1, coins: 20), (alive: 7, first: 1, coins: 50), (alive: 12, first: 8, coins: 50) })
+        {
+            UserInfoManager.Instance.userInfo = new UserInfo { coin = 100, alive_days = day.alive, fbid = "fb", properties = new StarInfo[0] };
+            BaseContext before = PanelManager.Instance.PeekOrNull();
+            PanelManager.Instance.PushPanel(new DailyRewardContext());
+            var panel = PanelRegistry.Instance.Get(Constants.PanelConstants.DAILY_REWARD).GetComponent<PanelDailyReward>();
+            // The seven items are the server's week: the days before it are taken, its day is current.
+            Assert.Equal(Enumerable.Range(day.first, 7).Select(d => "Day " + d), panel.rewardItems.Select(i => i.textDay.text));
+            DailyRewardItem current = panel.rewardItems[day.alive - day.first];
+            Assert.True(current.imageCurrent.gameObject.activeSelf);
+            Assert.Equal(day.coins.ToString(), current.textCoin.text);
+            Assert.Equal(day.alive - day.first, panel.rewardItems.Count(i => i.already.activeSelf));
+            current.button.onClick.Invoke();
+            Host.Step(0.1f);
+            Assert.Equal(100 + day.coins, UserInfoManager.Instance.userInfo.coin);
+            for (int i = 0; i < 40; i++)
+            {
+                Host.Step(0.05f);
+            }
+            Assert.Same(before, PanelManager.Instance.PeekOrNull());
+        }
+    }
+
+    /// <summary>Today's stage index (0-based) played with these words, as the daily mode starts it.</summary>
+    static DailyLevelController Play(int stage, string[] answers, string[] bonus)
+    {
+        if (GameObject.FindWithTag("Grid") == null)
+        {
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            var letters = new GameObject("LetterPanel");
+            letters.AddComponent<TweenMove>();
+            var grid = new GameObject("Grid") { tag = "Grid" };
+            grid.transform.SetParent(letters.transform, false);
+            grid.AddComponent<WordGrid>();
+            new GameObject("TableLineParent").transform.SetParent(new GameObject("AnswerDisplay").transform, false);
+            new GameObject("LineDrawer").AddComponent<LineRenderer>().gameObject.AddComponent<LineDrawer>();
+            PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_SCORE_TIPS);
+            PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_CLEAR);
+            PanelRegistry.Instance.Register(Constants.PanelConstants.DAILY_FINISH);
+        }
+        PlayerPrefs.SetInt("isFirstPlay", 1);
+        var model = new DCLevelModel { letters = new[] { "S", "T", "O", "N", "E" }, words = answers, bonus_words = bonus };
+        DailyChallengeManager.Instance.DailyInfo = new NetResponseModel<DailyChallengeData>
+        {
+            data = new DailyChallengeData { date = "2024-3-5", words = new[] { model, model, model, model, model } }
+        };
+        DailyChallengeManager.Instance.CurrentIndex = stage;
+        UserInfoManager.Instance.userInfo = new UserInfo { coin = 100, level = 5, properties = new StarInfo[0] };
+        var puzzle = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Panel/PanelPuzzle")).GetComponent<PanelPuzzle>();
+        var c = new GameObject("Daily").AddComponent<DailyLevelController>();
+        c.InitData(GameType.Daily, puzzle.tipsText, puzzle.layoutRect, puzzle.sliderDailyTarget);
+        c.InitLevel(LevelHelper.GetDCLevelData(model));
+        return c;
+    }
+
+    static void Swipe(DailyLevelController c, string word)
+    {
+        c.Validate(word);
+        for (int i = 0; i < 120; i++)
+        {
+            Host.Step(1 / 30f);
+        }
+    }
+
+    [Fact]
+    public void StagesDropShortWordsScoreByLengthAndClearAtThePassScore()
+    {
+        // Stage 4: words of 4 letters and more, 80 points to pass.
+        DailyLevelController c = Play(3, new[] { "ONE", "NOTE", "STONE" }, new[] { "TEN", "TONES", "NOTES" });
+        Assert.Equal(new[] { "NOTE", "NOTES", "STONE", "TONES" }, c.CurrLevelData.answers.OrderBy(w => w));
+        Swipe(c, "ONE");
+        Assert.Equal("0/80", c.sliderDailyTarget.context.text);
+        Swipe(c, "NOTE");
+        Swipe(c, "STONE");
+        Assert.Equal(50, Math.Round(c.sliderDailyTarget.slider.value));
+        Swipe(c, "STONE");
+        Assert.Equal(50, Math.Round(c.sliderDailyTarget.slider.value));
+        Assert.False(c.sliderDailyTarget.IsFinish());
+        Swipe(c, "TONES");
+        Assert.True(c.sliderDailyTarget.IsFinish());
+        Assert.Equal(4, DailyChallengeManager.Instance.CurrentIndex);
+    }
+
+    [Fact]
+    public void StagesOneThreeAndFiveGiveOneTwoAndThreeStars()
+    {
+        int[] stars = { 1, 0, 2, 0, 3 };
+        for (int stage = 0; stage < 5; stage++)
+        {
+            DailyLevelController c = Play(stage, new[] { "ONE", "NOTE" }, new string[0]);
+            DailyChallengeManager.Instance.now = new DateTime(2024, 3, stage + 1);
+            c.LevelClear().MoveNext();
+            Assert.Equal(stars[stage], UserInfoManager.Instance.userInfo.getStar(StarInfo.DC, "2024-3-" + (stage + 1)));
+        }
+    }
+}
