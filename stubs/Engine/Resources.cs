@@ -146,6 +146,15 @@ namespace UnityEngine
             {
                 foreach (string child in children.Values<string>())
                 {
+                    // "button:Method" is a button the prefab wires to the script's method (a persistent onClick).
+                    string[] wired = child.Split(':');
+                    if (wired.Length == 2)
+                    {
+                        GameObject button = Child(component.gameObject, wired[0]);
+                        button.AddComponent<UI.Button>();
+                        button.AddComponent<PersistentCall>().method = wired[1];
+                        continue;
+                    }
                     Child(component.gameObject, child).AddComponent(Behaviour(child));
                 }
             }
@@ -257,6 +266,17 @@ namespace UnityEngine
                     : new Dictionary<string, JToken>();
             }
             return viewData;
+        }
+    }
+
+    /// <summary>A placeholder button's persistent onClick call to its owner's method (kept by Instantiate).</summary>
+    class PersistentCall : MonoBehaviour
+    {
+        internal string method;
+
+        void Awake()
+        {
+            GetComponent<UI.Button>().onClick.AddListener(() => transform.parent.gameObject.SendMessage(method, null));
         }
     }
 
