@@ -33,10 +33,11 @@ public class Issue5PlayTests
             Assert.True(Shows(screens[2], "  text: 125"));
             Assert.DoesNotContain("Exception", output);
 
-            // A restart finds level 2 and the coins on the server.
-            string again = s.Play("wait 3", "tap startButton", "wait 2", "screen");
+            // A restart finds level 2 and the coins on the server; Home goes back to the home screen.
+            string again = s.Play("wait 3", "tap startButton", "wait 2", "screen", "tap homeButton", "wait 2", "screen");
             Assert.Contains("letter: D", GameSession.Screens(again)[0]);
             Assert.True(Shows(GameSession.Screens(again)[0], "  text: 125"));
+            Assert.DoesNotContain("PanelPuzzle", GameSession.Screens(again)[1]);
             Assert.DoesNotContain("Exception", again);
         }
     }

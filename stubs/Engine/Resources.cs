@@ -176,9 +176,17 @@ namespace UnityEngine
                     {
                         object value = f.GetValue(target);
                         JToken data = Data(target.GetType(), f.Name);
-                        // A serialized string takes the view data's value ("Type.field": "text").
+                        // A serialized string takes the view data's value ("Type.field": "text"); a button's
+                        // names the owner's method the prefab wires to its onClick ("Type.field": "Method").
+                        bool wired = f.FieldType == typeof(UI.Button) && data != null;
                         object blank = f.FieldType == typeof(string) && data != null ? (string)data
-                            : Blank(f.FieldType, value, (int?)data, f.Name, owner);
+                            : Blank(f.FieldType, value, wired ? null : (int?)data, f.Name, owner);
+                        if (wired && value == null)
+                        {
+                            PersistentCall call = ((Component)blank).gameObject.AddComponent<PersistentCall>();
+                            call.method = (string)data;
+                            call.target = owner;
+                        }
                         if (!ReferenceEquals(blank, value))
                         {
                             f.SetValue(target, blank);
@@ -273,10 +281,12 @@ namespace UnityEngine
     class PersistentCall : MonoBehaviour
     {
         internal string method;
+        internal GameObject target;
 
         void Awake()
         {
-            GetComponent<UI.Button>().onClick.AddListener(() => transform.parent.gameObject.SendMessage(method, null));
+            GameObject owner = target != null ? target : transform.parent.gameObject;
+            GetComponent<UI.Button>().onClick.AddListener(() => owner.SendMessage(method, null));
         }
     }
 
