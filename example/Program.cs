@@ -8,11 +8,13 @@
 //   back              the Android back key
 //   screen            print the screen
 //   quit              end (so do the end of input and Application.Quit)
+//   pvp               open the duel panel (PvpContext), as the duel result panels do: home's PvP button says "Coming Soon!"
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -51,6 +53,7 @@ static class Program
                 case "back": Host.PressKey(KeyCode.Escape); Frame(); break;
                 case "screen": PrintScreen(); break;
                 case "quit": Environment.Exit(0); break;
+                case "pvp": PanelManager.Instance.PushPanel(new PvpContext()); Frame(); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
         }
@@ -66,6 +69,11 @@ static class Program
         while (Host.PendingRequests > 0 && DateTime.UtcNow < limit)
         {
             Thread.Sleep(2);
+        }
+        // While a duel is on, frames keep to real time, as the server's clock and the opponent do.
+        if (PPWebMsgManager.Instance.gamePhase > PPWebMsgManager.GamePhase.None && PPWebMsgManager.Instance.gamePhase < PPWebMsgManager.GamePhase.GameOk)
+        {
+            Thread.Sleep((int)(FrameTime * 1000));
         }
         Host.Step(FrameTime);
     }
@@ -109,6 +117,13 @@ static class Program
 
     static void Swipe(string word)
     {
+        // The duel board takes the finger through the EventSystem's drag events.
+        LetterConnectorDraw board = Visible().SelectMany(go => go.transform.GetComponents<LetterConnectorDraw>()).FirstOrDefault();
+        if (board != null)
+        {
+            Drag(board, word);
+            return;
+        }
         // The finger touches each tile where LineDrawer hit-tests it: WordGrid stores every tile's ring
         // position, in LineDrawer's world space, in letterPositions under the tile's index.
         GameObject gridObject = GameObject.FindWithTag("Grid");
@@ -146,6 +161,32 @@ static class Program
             Frame();
         }
         Host.SetMouse(drawer.letterPositions[tiles[tiles.Count - 1]], false);
+        Frame();
+    }
+
+    // Each tile the finger passes is the raycast hit (the tile's touch area) of an OnDrag to the board;
+    // letting go is its OnEndDrag.
+    static void Drag(LetterConnectorDraw board, string word)
+    {
+        List<LetterPointItem> tiles = new List<LetterPointItem>();
+        foreach (char letter in word)
+        {
+            LetterPointItem tile = board.transform.Find("Grid").GetComponent<WordGrid>().letterItem
+                .FirstOrDefault(item => !tiles.Contains(item) && Same(item.image.sprite.name, letter.ToString()));
+            if (tile == null)
+            {
+                Console.WriteLine("no tile " + letter);
+                return;
+            }
+            tiles.Add(tile);
+        }
+        foreach (LetterPointItem tile in tiles)
+        {
+            RaycastResult hit = new RaycastResult { gameObject = tile.transform.GetChild(0).gameObject };
+            board.OnDrag(new PointerEventData { position = tile.transform.position, pointerCurrentRaycast = hit });
+            Frame();
+        }
+        board.OnEndDrag(new PointerEventData());
         Frame();
     }
 

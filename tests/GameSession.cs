@@ -38,6 +38,9 @@ public sealed class GameSession : IDisposable
             ["http_proxy"] = "http://localhost:" + Port,
             ["PERSISTENT_DATA_PATH"] = DataPath
         };
+
+        // A test may put a relay of its own between the game and the server.
+        if (Settings.ContainsKey("http_proxy")) env["http_proxy"] = Settings["http_proxy"];
         Process game = Start("example", "Example", "", env);
         var error = game.StandardError.ReadToEndAsync();
         foreach (string command in commands)

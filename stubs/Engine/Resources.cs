@@ -139,9 +139,17 @@ namespace UnityEngine
             JToken children;
             if (ViewData().TryGetValue(component.GetType().Name, out children))
             {
-                foreach (string child in children.Values<string>())
+                foreach (JToken child in children)
                 {
-                    Child(component.gameObject, child).AddComponent(Behaviour(child));
+                    if (child.Type == JTokenType.Object)
+                    {
+                        // {"tag": "T"}: the prefab's first child, blank, with that tag (a letter tile's touch area).
+                        GameObject tagged = Child(component.gameObject, (string)child["tag"]);
+                        tagged.tag = (string)child["tag"];
+                        tagged.transform.SetSiblingIndex(0);
+                        continue;
+                    }
+                    Child(component.gameObject, (string)child).AddComponent(Behaviour((string)child));
                 }
             }
         }
@@ -161,7 +169,12 @@ namespace UnityEngine
                     if (f.DeclaringType.Assembly != typeof(Object).Assembly)
                     {
                         object value = f.GetValue(target);
-                        object blank = Blank(f.FieldType, value, Length(target.GetType(), f.Name), f.Name, owner);
+                        string kind = Kind(target.GetType(), f);
+                        if (kind == "")
+                        {
+                            continue;
+                        }
+                        object blank = Blank(kind == null ? f.FieldType : Behaviour(kind), value, Length(target.GetType(), f.Name), f.Name, owner);
                         if (!ReferenceEquals(blank, value))
                         {
                             f.SetValue(target, blank);
@@ -231,12 +244,22 @@ namespace UnityEngine
             for (Type t = type; t != null; t = t.BaseType)
             {
                 JToken n;
-                if (ViewData().TryGetValue(t.Name + "." + field, out n))
+                if (ViewData().TryGetValue(t.Name + "." + field, out n) && n.Type == JTokenType.Integer)
                 {
                     return (int)n;
                 }
             }
             return null;
+        }
+
+        /// <summary>View data "Type.field": "Subtype" for a component field: the component the prefab holds
+        /// there when it is declared as a base type (the duel panel's connectors); "" leaves it empty, as a
+        /// prefab's field meant for a scene object is.</summary>
+        static string Kind(Type type, FieldInfo f)
+        {
+            JToken n;
+            return typeof(Component).IsAssignableFrom(f.FieldType) && ViewData().TryGetValue(type.Name + "." + f.Name, out n)
+                && n.Type == JTokenType.String ? (string)n : null;
         }
 
         static Dictionary<string, JToken> ViewData()
@@ -391,7 +414,13 @@ namespace UnityEngine
             {
                 throw new ArgumentException("JSON must represent an object type.");
             }
-            return (T)Read(token, typeof(T), Serializer.New(typeof(T)));
+            return (T)Read(token, typeof(T), Make(typeof(T)));
+        }
+
+        // As in Unity, a type without a parameterless constructor is read into an object made without one.
+        static object Make(Type type)
+        {
+            return Serializer.New(type) ?? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
         static object Read(JToken token, Type type, object current)
@@ -422,7 +451,7 @@ namespace UnityEngine
                 return Serializer.NewList(type, array.Count, i => Read(array[i], element, null));
             }
             JObject obj = token as JObject;
-            object target = obj == null ? null : current ?? Serializer.New(type);
+            object target = obj == null ? null : current ?? Make(type);
             if (target == null)
             {
                 return current;

@@ -246,6 +246,8 @@ class Pvp
             waiting = null;
             return;
         }
+        // The player who quit has left the room: only the other one hears the result.
+        room.Conns.Remove(conn.Uid);
         End(room, room.Uids.First(u => u != conn.Uid));
     }
 
