@@ -144,10 +144,18 @@ namespace UnityEngine
             JToken children;
             if (ViewData().TryGetValue(component.GetType().Name, out children))
             {
-                foreach (string child in children.Values<string>())
+                foreach (JToken child in children)
                 {
+                    if (child.Type == JTokenType.Object)
+                    {
+                        // {"tag": "T"}: the prefab's first child, blank, with that tag (a letter tile's touch area).
+                        GameObject tagged = Child(component.gameObject, (string)child["tag"]);
+                        tagged.tag = (string)child["tag"];
+                        tagged.transform.SetSiblingIndex(0);
+                        continue;
+                    }
                     // "button:Method" is a button the prefab wires to the script's method (a persistent onClick).
-                    string[] wired = child.Split(':');
+                    string[] wired = ((string)child).Split(':');
                     if (wired.Length == 2)
                     {
                         GameObject button = Child(component.gameObject, wired[0]);
@@ -155,7 +163,7 @@ namespace UnityEngine
                         button.AddComponent<PersistentCall>().method = wired[1];
                         continue;
                     }
-                    Child(component.gameObject, child).AddComponent(Behaviour(child));
+                    Child(component.gameObject, (string)child).AddComponent(Behaviour((string)child));
                 }
             }
         }
@@ -177,10 +185,17 @@ namespace UnityEngine
                         object value = f.GetValue(target);
                         JToken data = Data(target.GetType(), f.Name);
                         // A serialized string takes the view data's value ("Type.field": "text"); a button's
-                        // names the owner's method the prefab wires to its onClick ("Type.field": "Method").
-                        bool wired = f.FieldType == typeof(UI.Button) && data != null;
-                        object blank = f.FieldType == typeof(string) && data != null ? (string)data
-                            : Blank(f.FieldType, value, wired ? null : (int?)data, f.Name, owner);
+                        // names the owner's method the prefab wires to its onClick ("Type.field": "Method");
+                        // another component's names the subtype the prefab holds, "" none.
+                        bool text = data != null && data.Type == JTokenType.String;
+                        bool wired = text && f.FieldType == typeof(UI.Button);
+                        string kind = text && !wired && typeof(Component).IsAssignableFrom(f.FieldType) ? (string)data : null;
+                        if (kind == "")
+                        {
+                            continue;
+                        }
+                        object blank = f.FieldType == typeof(string) && text ? (string)data
+                            : Blank(kind == null ? f.FieldType : Behaviour(kind), value, text ? null : (int?)data, f.Name, owner);
                         if (wired && value == null)
                         {
                             PersistentCall call = ((Component)blank).gameObject.AddComponent<PersistentCall>();
@@ -429,7 +444,13 @@ namespace UnityEngine
             {
                 throw new ArgumentException("JSON must represent an object type.");
             }
-            return (T)Read(token, typeof(T), Serializer.New(typeof(T)));
+            return (T)Read(token, typeof(T), Make(typeof(T)));
+        }
+
+        // As in Unity, a type without a parameterless constructor is read into an object made without one.
+        static object Make(Type type)
+        {
+            return Serializer.New(type) ?? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
         static object Read(JToken token, Type type, object current)
@@ -460,7 +481,7 @@ namespace UnityEngine
                 return Serializer.NewList(type, array.Count, i => Read(array[i], element, null));
             }
             JObject obj = token as JObject;
-            object target = obj == null ? null : current ?? Serializer.New(type);
+            object target = obj == null ? null : current ?? Make(type);
             if (target == null)
             {
                 return current;
