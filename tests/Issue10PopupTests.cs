@@ -164,7 +164,7 @@ public class Issue10PopupRuleTests
 
     static void SetPromotion(int startDays, int endDays)
     {
-        GameServerConfigInfoManager.Instance.serverInfo.Promotion_1 = "sale;http://localhost/promotion.png;wordjoy_noads;"
+        GameServerConfigInfoManager.Instance.serverInfo.Promotion_1 = "sale;http://localhost/promotion.png;melrovan_noads;"
             + DateTime.Now.AddDays(startDays).ToShortDateString() + ";" + DateTime.Now.AddDays(endDays).ToShortDateString();
     }
 
