@@ -491,10 +491,10 @@ public class GameBase : MonoBehaviour
 		MsgInfoManager.Instance.update();
 		WordjoyAdManager.Instance.update();
 
-		// Android back key
+		// Android back key; not while the busy panel is up, whose release pops only when it is on top
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if (!IsQuit)
+			if (!IsQuit && !ProcessingContext.isShow)
 			{
 				IsQuit = true;
 				PanelManager.Instance.PushPanel(new InfoContext(InfoContext.QUIT_GAME));

@@ -30,7 +30,9 @@ public class PanelFriend : AnimateInOutPanel
 
     public override void OnEnter(BaseContext context)
     {
-        // The friend tab is always the one shown first, each time the panel opens.
+        // The friend tab is always the one shown first, each time the panel opens. Shown before:
+        // a closed panel is inactive, and its old rows are looked up to be cleared.
+        SetActive(true);
         OnFriendClick();
         base.OnEnter(context);
     }

@@ -33,6 +33,7 @@ public class PvpLevelController : LevelController {
 		ClearLevel();
         prepareMatch();
         isReconnectPanelShow = false;
+        _socketClosing = false;
 	}
 
 	public override void InitData(GameType type,Text tipsText, RectTransform layout, SliderContext sliderDailyTarget)
@@ -106,6 +107,7 @@ public class PvpLevelController : LevelController {
             StopCoroutine(reconnectFailCoroutine);
             reconnectFailCoroutine = null;
         }
+        _socketClosing = false;
         // isReconnectPanelShow is not cleared here, so a later hideReconnectPanel may pop another
         // panel.
         if (isReconnectPanelShow)

@@ -47,7 +47,7 @@ public class ShopItem : MonoBehaviour
         if (info.noads) {
             if (info.free > 0f) {
                 // free is a fraction, e.g. 0.25 shows "25%".
-                extraText.text = ((info.free * 100f)).ToString() + "%";
+                extraText.text = ((info.free * 100f)).ToString("G7") + "%";
                 extraBG.gameObject.SetActive(true);
                 // The amount is raised to y 20 when the bonus badge shows and sits at y 5 without
                 // it.
@@ -84,7 +84,7 @@ public class ShopItem : MonoBehaviour
             noAdsImage.enabled = false;
 
             if (info.free > 0f) {
-                extraText.text = ((info.free * 100f)).ToString() + "%";
+                extraText.text = ((info.free * 100f)).ToString("G7") + "%";
                 extraBG.gameObject.SetActive(true);
                 amountText.rectTransform.localPosition = new Vector3(-286, 20, 0);
             }

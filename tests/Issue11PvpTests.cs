@@ -157,42 +157,50 @@ public class Issue11PvpTests
     }
 
     [Fact]
-    public void ADroppedSocketShowsReconnectingAndThePlayGoesOn()
+    public void ADroppedSocketShowsReconnectingAndThePlayGoesOnAfterEachDrop()
     {
         using (var s = new GameSession())
         using (var relay = new Relay(s.Port))
         {
             s.Settings["http_proxy"] = "http://localhost:" + relay.Port;
-            // The network drops for 9 s once the game solved its first word (websocket-sharp reports the close 5 s
-            // later, the game retries every 3 s).
+            // The network drops for 9 s once the game solved its first word, and again after its second (websocket-sharp
+            // reports the close 5 s later, the game retries every 3 s).
             var opponent = Rival(s.Port, (frame, send) =>
             {
-                if ((string)frame["ppevent"] == "update" && (int)frame["data"]["roundok"] == 1)
+                if ((string)frame["ppevent"] == "update" && (int)frame["data"]["roundok"] <= 2)
                 {
                     relay.Drop(TimeSpan.FromSeconds(9));
                 }
                 return Task.CompletedTask;
             });
-            var commands = new List<string> { "wait 3", "tap buttonYes", "wait 1", "pvp", "wait 5", "swipe CAT" };
-            for (int i = 0; i < 7; i++)
+            var commands = new List<string> { "wait 3", "tap buttonYes", "wait 1", "pvp", "wait 5" };
+            foreach (string word in new[] { "CAT", "DOG" })
             {
-                commands.AddRange(new[] { "wait 2", "screen" });
+                commands.Add("swipe " + word);
+                for (int i = 0; i < 7; i++)
+                {
+                    commands.AddRange(new[] { "wait 2", "screen" });
+                }
             }
-            commands.AddRange(new[] { "swipe DOG", "wait 2", "tap settingsButtonRed", "tap buttonHome", "tap buttonYes", "wait 3", "screen" });
+            commands.AddRange(new[] { "swipe EAT", "wait 2", "tap settingsButtonRed", "tap buttonHome", "tap buttonYes", "wait 3", "screen" });
             string output = s.Play(commands.ToArray());
             var screens = GameSession.Screens(output);
             Assert.True(opponent.Wait(10000));
 
-            Assert.Contains(screens.GetRange(0, 7), screen => screen.Contains("PanelReconnecting"));
-            // Back in the room: no countdown, the board of the second word.
-            Assert.DoesNotContain("PanelReconnecting", screens[6]);
-            Assert.Contains("PanelPvp", screens[6]);
+            // Back in the room each time: no countdown, the board of the next word.
+            foreach (int last in new[] { 6, 13 })
+            {
+                Assert.Contains(screens.GetRange(last - 6, 7), screen => screen.Contains("PanelReconnecting"));
+                Assert.DoesNotContain("PanelReconnecting", screens[last]);
+                Assert.Contains("PanelPvp", screens[last]);
+            }
             Assert.Contains("image: D", screens[6]);
-            Assert.NotNull(Find(opponent.Result, "update", f => (int)f["data"]["roundok"] == 2));
+            Assert.Contains("image: E", screens[13]);
+            Assert.NotNull(Find(opponent.Result, "update", f => (int)f["data"]["roundok"] == 3));
             // Quitting in the settings sends quit: the rival wins, the game is home.
             Assert.Equal("rival", (string)Find(opponent.Result, "gameok")["data"]["winner"]);
-            Assert.Contains("PanelHome", screens[7]);
-            Assert.DoesNotContain("PanelPvp", screens[7]);
+            Assert.Contains("PanelHome", screens[14]);
+            Assert.DoesNotContain("PanelPvp", screens[14]);
             // websocket-sharp logs the cut connection itself; nothing else may fail.
             Assert.DoesNotContain("Exception", Regex.Replace(output, @".*\|Fatal\|.*(\n[ \t]+.*)*", ""));
         }

@@ -54,8 +54,9 @@ public class Issue5PlayTests
                 "swipe OD", "wait 1", "swipe G", "wait 1",
                 "tap shufffleButton", "wait 1", "tap hintButton", "wait 1", "screen",
                 "tap hintButton", "wait 1", "tap hintButton", "wait 1", "tap hintButton", "wait 1", "tap hintButton", "wait 1",
-                "tap hintButton", "wait 1", "tap hintButton", "wait 2", "screen",
-                "tap settingsButtonRed", "wait 1", "screen", "tap buttonHome", "wait 2", "screen");
+                "tap hintButton", "wait 1", "tap hintButton", "wait 2", "screen", "tap buttonClose", "wait 1",
+                "tap settingsButtonRed", "wait 1", "screen", "tap buttonClose", "wait 1", "screen",
+                "tap settingsButtonRed", "wait 1", "tap buttonHome", "wait 2", "screen");
             var screens = GameSession.Screens(output);
             Assert.True(Shows(screens[0], "  text: 126"));
             Assert.Contains("You've found this word already.", screens[0]);
@@ -66,10 +67,14 @@ public class Issue5PlayTests
             Assert.True(Shows(screens[2], "  text: 6"));
             Assert.Contains("There are not enough gold coins.", screens[2]);
             Assert.Contains("PanelShop", screens[2]);
-            // Settings opens during play; its Home button goes back to the home screen.
+            // The shop and then settings close back to the level with its hinted letters; settings' Home button
+            // goes back to the home screen.
             Assert.Contains("PanelSetting", screens[3]);
-            Assert.DoesNotContain("PanelPuzzle", screens[4]);
-            Assert.Contains("PanelHome", screens[4]);
+            Assert.DoesNotContain("PanelShop", screens[3]);
+            Assert.DoesNotContain("PanelSetting", screens[4]);
+            Assert.Contains("PanelPuzzle\n  image: G\n", screens[4]);
+            Assert.DoesNotContain("PanelPuzzle", screens[5]);
+            Assert.Contains("PanelHome", screens[5]);
             Assert.DoesNotContain("Exception", output);
         }
     }

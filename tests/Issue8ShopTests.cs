@@ -8,11 +8,12 @@ public class ShopTests
     {
         using (var s = new GameSession())
         {
-            string output = s.Play("wait 3", "tap homeShopButton", "wait 2", "screen", "tap button", "wait 0.1", "screen");
+            string output = s.Play("wait 3", "tap homeShopButton", "wait 2", "screen", "tap button", "wait 0.1", "screen",
+                "tap buttonClose", "wait 1", "tap buttonNoADS", "wait 1", "screen");
             var screens = GameSession.Screens(output);
             Assert.Contains("PanelShop", screens[0]);
             // The store has no localized prices, so each item shows the server's dollar price.
-            foreach (string item in new[] { "Ads Free", "$2.99", "200", "$0.99", "550", "$1.99", "1500", "$4.99", "3200", "$9.99", "7000", "$19.99" })
+            foreach (string item in new[] { "Ads Free", "$2.99", "200", "$0.99", "550", "$1.99", "1500", "$4.99", "3200", "30%", "$9.99", "7000", "$19.99" })
             {
                 Assert.Contains("text: " + item + "\n", screens[0]);
             }
@@ -20,6 +21,9 @@ public class ShopTests
             Assert.Contains("text: Purchase failed: PaymentDeclined", screens[1]);
             Assert.Contains("text: 100\n", screens[1]);
             Assert.Contains("purchase of melrovan_coinpack5 declined", output);
+            // The shop closes; home's no-ads button buys no-ads.
+            Assert.DoesNotContain("PanelShop", screens[2]);
+            Assert.Contains("purchase of melrovan_noads declined", output);
             Assert.DoesNotContain("Exception", output);
         }
     }

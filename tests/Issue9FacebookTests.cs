@@ -48,9 +48,11 @@ public class Issue9FacebookTests
             Assert.Contains("text: 110", home);
 
             session.Settings["FB_USER"] = "fb1";
-            string bound = session.Play("wait 3", "tap fbButton", "wait 2", "screen");
+            // The back key while the sign-in is busy leaves no busy panel behind.
+            string bound = session.Play("wait 3", "tap fbButton", "back", "tap buttonNo", "wait 2", "screen");
             string friends = GameSession.Screens(bound)[0];
             Assert.Contains("PanelFriend", friends);
+            Assert.DoesNotContain("PanelProcessing", friends);
             Assert.Contains("text: Alice", friends);
             Assert.Contains("text: Bob", friends);
             Assert.Contains("text: 160", Home(friends));
@@ -98,11 +100,16 @@ public class Issue9FacebookTests
                 "swipe AT", "wait 1", "swipe CAT", "wait 1", "swipe ACT", "wait 5"));
 
             session.Settings["FB_USER"] = "fb1";
-            string alice = session.Play("wait 3", "tap fbButton", "wait 2", "tap buttonLeader", "wait 2", "screen");
+            string alice = session.Play("wait 3", "tap fbButton", "wait 2", "tap buttonLeader", "wait 2", "screen", "tap buttonClose", "wait 1",
+                "tap fbButton", "wait 2", "tap buttonClose", "wait 1", "tap fbButton", "wait 2", "screen");
             string board = GameSession.Screens(alice)[0];
             // Bob (a friend, 3 stars) first; Alice herself, not her own friend, by her user id.
             string texts = string.Join("|", board.Split('\n').Where(l => l.StartsWith("  text: ")).Select(l => l.Substring(8).Trim()));
             Assert.Contains("Bob|1|3|User 1001|2|0", texts);
+            // Opened a third time, the friends tab lists each friend once and no leaderboard row.
+            string friends = GameSession.Screens(alice)[1];
+            Assert.Single(friends.Split('\n'), l => l == "  text: Bob");
+            Assert.DoesNotContain("User 1001", friends);
             Assert.DoesNotContain("Exception", output + alice);
         }
     }

@@ -36,7 +36,8 @@ namespace UnityEngine.UI
 
         /// <summary>
         /// Returns every cell to the pool, then fills content with the cells for indexes offset to
-        /// totalCount - 1, in order.
+        /// totalCount - 1, in order, and then the cells before offset, which the real list reaches
+        /// by scrolling.
         /// </summary>
         public void RefillCells(int offset = 0)
         {
@@ -49,6 +50,10 @@ namespace UnityEngine.UI
             while (itemTypeEnd < totalCount)
             {
                 NewItemAtEnd();
+            }
+            while (itemTypeStart > 0)
+            {
+                NewItemAtStart();
             }
         }
 
