@@ -1,7 +1,8 @@
 // The host's part: what the Unity player and its first scene would provide. It points the game at the
 // server through http_proxy, builds the first scene (Scene.cs), runs the frame loop, turns commands read
 // one a line from stdin into taps, swipes, waits, pause/resume and the back key, and prints the screen.
-//   tap <name>        click the active, interactable button (or flip the toggle) with that object name or text (any case)
+//   tap <name>        press and let go the active, interactable button (or toggle) with that object name or text, or
+//                     a text of the game item it belongs to (a list row: ShopItem, FriendItem, DateItem...), any case
 //   swipe <LETTERS>   drag a finger over the letter tiles in that order and let go
 //   wait <seconds>    run the game for that much game time (30 frames a second)
 //   pause | resume    the app goes to the background / comes back
@@ -94,13 +95,16 @@ static class Program
 
     static void Tap(string name)
     {
+        // The game items (list rows) with a text of that name: their buttons are found by it.
+        HashSet<MonoBehaviour> items = new HashSet<MonoBehaviour>(Visible().SelectMany(go => go.transform.GetComponents<Text>())
+            .Where(t => Same(t.text, name)).Select(t => Item(t.gameObject)).Where(item => item != null));
         // Among the matches the last in hierarchy order is the one drawn on top.
         Selectable hit = null;
         foreach (GameObject go in Visible())
         {
             foreach (Selectable button in go.transform.GetComponents<Button>().Concat<Selectable>(go.transform.GetComponents<Toggle>()))
             {
-                if (button.interactable && (Same(go.name, name) || Texts(go).Any(t => Same(t.text, name))))
+                if (button.interactable && (Same(go.name, name) || Texts(go).Any(t => Same(t.text, name)) || items.Contains(Item(go))))
                 {
                     hit = button;
                 }
@@ -111,6 +115,10 @@ static class Program
             Console.WriteLine("no button " + name);
             return;
         }
+        // The finger presses on the button, a frame sees it, and the click comes as it lets go there.
+        Host.SetMouse(hit.transform.position, true);
+        Frame();
+        Host.SetMouse(hit.transform.position, false);
         if (hit is Toggle toggle)
         {
             toggle.isOn = !toggle.isOn;
@@ -243,6 +251,12 @@ static class Program
             items = new List<string> { panel.GetType().Name };
             panels.Add(items);
         }
+        // A first-guide tip, with the buttons it lifts, is shown like a panel while it is up.
+        if (go.transform.GetComponents<FirstGuideTips>().Length > 0)
+        {
+            items = new List<string> { go.name.Replace("(Clone)", "") };
+            panels.Add(items);
+        }
         foreach (Text text in go.transform.GetComponents<Text>())
         {
             if (!string.IsNullOrWhiteSpace(text.text))
@@ -254,7 +268,7 @@ static class Program
         {
             foreach (Image image in go.transform.GetComponents<Image>())
             {
-                if (image.sprite != null)
+                if (image.sprite != null && image.enabled)
                 {
                     items.Add("  image: " + image.sprite.name);
                 }
@@ -320,6 +334,20 @@ static class Program
                 }
             }
         }
+    }
+
+    // The game item (ShopItem, FriendItem, DateItem...) an object is part of: the nearest script named so on it or above it.
+    static MonoBehaviour Item(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            MonoBehaviour item = t.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name.EndsWith("Item"));
+            if (item != null)
+            {
+                return item;
+            }
+        }
+        return null;
     }
 
     static bool Same(string a, string b)

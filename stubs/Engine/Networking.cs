@@ -46,7 +46,8 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
         /// <summary>The texture's size comes from the PNG or JPEG header; pixels are not decoded.
-        /// Data that is neither gives Unity's 8x8 stand-in texture.</summary>
+        /// Data that is neither gives Unity's 8x8 stand-in texture. It is named after the address's
+        /// last part, as placeholder art is named after its owner.</summary>
         public static Texture2D GetContent(UnityWebRequest www)
         {
             byte[] d = www.downloadHandler.data ?? new byte[0];
@@ -79,7 +80,7 @@ namespace UnityEngine.Networking
                     i += 2 + BigEndian(d, i + 2, 2);
                 }
             }
-            return new Texture2D(width, height);
+            return new Texture2D(width, height) { name = System.IO.Path.GetFileName(www.request.RequestUri.AbsolutePath) };
         }
 
         static int BigEndian(byte[] d, int at, int count)
@@ -104,7 +105,7 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
-        readonly HttpRequestMessage request;
+        internal readonly HttpRequestMessage request;
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
 
         internal UnityWebRequest(HttpMethod method, string url, byte[] body, DownloadHandler handler)

@@ -184,6 +184,14 @@ namespace UnityEngine
                     {
                         object value = f.GetValue(target);
                         JToken data = Data(target.GetType(), f.Name);
+                        GameObject holder = owner;
+                        if (data is JObject)
+                        {
+                            // {"in": "path"}: the prefab holds the field's object inside the owner's object at
+                            // that path, e.g. a text in the area the code hides.
+                            holder = owner.transform.Find((string)data["in"]).gameObject;
+                            data = null;
+                        }
                         // A serialized string takes the view data's value ("Type.field": "text"); a button's
                         // names the owner's method the prefab wires to its onClick ("Type.field": "Method");
                         // another component's names the subtype the prefab holds, "" none.
@@ -195,7 +203,7 @@ namespace UnityEngine
                             continue;
                         }
                         object blank = f.FieldType == typeof(string) && text ? (string)data
-                            : Blank(kind == null ? f.FieldType : Behaviour(kind), value, text ? null : (int?)data, f.Name, owner);
+                            : Blank(kind == null ? f.FieldType : Behaviour(kind), value, text ? null : (int?)data, f.Name, holder);
                         if (wired && value == null)
                         {
                             PersistentCall call = ((Component)blank).gameObject.AddComponent<PersistentCall>();

@@ -1,6 +1,6 @@
-// Stand-in for the game's server: the HTTP API under /admin, the word data download and the PvP
-// websocket (Pvp.cs), for a local run. Users, coins, stars, messages and rooms live in memory and every
-// answer is computed from the requests; the config, word data and products come from the files in Data/.
+// Stand-in for the game's server: the HTTP API under /admin, the word data download, the PvP websocket
+// (Pvp.cs) and the picture sites, for a local run. Users, coins, stars, messages and rooms live in memory
+// and every answer is computed from the requests; the config, word data and products come from the files in Data/.
 // The user is the one named by the `uid` header; form fields come from the query string or the form body.
 // Every reply is {"code":0,"msg":"ok","data":...}. Listens on --urls or ASPNETCORE_URLS (loopback),
 // by default http://localhost:5080; the game reaches it through http_proxy.
@@ -25,8 +25,9 @@ if (string.IsNullOrEmpty(builder.Configuration["urls"]))
 }
 builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 var app = builder.Build();
-// APP_V (a setting, e.g. --APP_V 2.0) stands for a newer release on the store.
-var server = new Server(app.Configuration.GetValue("StartCoin", 100), app.Configuration["APP_V"]);
+// APP_V (a setting, e.g. --APP_V 2.0) stands for a newer release on the store; Promotion_1 (e.g.
+// --Promotion_1 "sale;<picture address>;<product id>;<start date>;<end date>") offers a promotion.
+var server = new Server(app.Configuration.GetValue("StartCoin", 100), app.Configuration["APP_V"], app.Configuration["Promotion_1"]);
 var pvp = new Pvp(server);
 app.UseWebSockets();
 
@@ -70,6 +71,11 @@ Api("/purchase/payment", c => JsonNode.Parse(c.Need("transaction")).AsArray()
 
 app.MapGet("/word_data/wordjoy_json_{version}.json", (string version) =>
     version == server.WordsVersion ? Results.Text(server.WordsText, "application/json") : Results.NotFound());
+
+// Any other address fetched through the proxy is a picture (an avatar from the Facebook stand-in's user
+// table, the promotion's from the config): a blank 1x1 PNG.
+app.MapGet("/{**picture}", () => Results.Bytes(Convert.FromBase64String(
+    "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII="), "image/png"));
 
 app.Map("/ws/connect", async (HttpContext ctx) =>
 {
@@ -183,12 +189,13 @@ class Server
     readonly List<Msg> msgs = new List<Msg>();
     int userSeq = 1000, msgSeq;
 
-    public Server(int startCoin, string appVersion)
+    public Server(int startCoin, string appVersion, string promotion)
     {
         this.startCoin = startCoin;
         var dir = Path.Combine(AppContext.BaseDirectory, "Data");
         var config = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "serverConfig.json")));
         config["data"]["APP_V"] = appVersion ?? (string)config["data"]["APP_V"];
+        config["data"]["Promotion_1"] = promotion ?? (string)config["data"]["Promotion_1"];
         ConfigText = config.ToJsonString();
         Config = config["data"];
         WordsText = File.ReadAllText(Path.Combine(dir, "words.json"));
