@@ -12,7 +12,8 @@ public class LevelListTests
                 "swipe AT", "wait 1", "swipe CAT", "wait 1", "swipe ACT", "wait 5", "tap continueButton", "wait 3",
                 "tap levelButton", "wait 1", "tap backButton", "wait 1", "screen",
                 "tap levelButton", "wait 1", "screen", "tap buttonItem", "wait 1", "screen", "tap 10", "wait 2", "screen",
-                "tap levelButton", "wait 1", "screen", "tap backButton", "wait 1",
+                "tap levelButton", "wait 1", "screen", "tap Chapter 1", "wait 1", "tap 1", "wait 2", "screen",
+                "tap levelButton", "wait 1", "tap buttonItem", "wait 1", "tap 10", "wait 2",
                 "swipe FIRE", "wait 1", "swipe FIND", "wait 1", "swipe FRIED", "wait 1", "swipe FRIEND", "wait 5", "screen");
             var screens = GameSession.Screens(output);
             Assert.DoesNotContain("PanelLevel\n", screens[0]);
@@ -22,10 +23,12 @@ public class LevelListTests
             Assert.Contains("text: Chapter 3\n  text: 0/12\n  image: imageStar\n  button: LevelItem\n  text: 9", screens[2]);
             Assert.DoesNotContain("PanelLevel", screens[3]);
             Assert.Contains("letter: F", screens[3]);
-            // The list opened from a later chapter's level, or showing another chapter, keeps the chapters before it.
+            // The list opened from a later chapter's level, or showing another chapter, keeps the chapters before it:
+            // chapter 1 opens and its level 1 plays.
             Assert.Contains("text: Chapter 1\n", screens[2]);
             Assert.Contains("text: Chapter 1\n", screens[4]);
-            Assert.Contains("PanelLevelClear", screens[5]);
+            Assert.Contains("letter: C", screens[5]);
+            Assert.Contains("PanelLevelClear", screens[6]);
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("Error", output);
         }

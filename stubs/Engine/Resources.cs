@@ -178,7 +178,8 @@ namespace UnityEngine
             depth++;
             try
             {
-                foreach (FieldInfo f in Serializer.Fields(type, false))
+                // A field held inside another field's object ({"in": ...}) comes after the others.
+                foreach (FieldInfo f in Serializer.Fields(type, false).OrderBy(f => Data(target.GetType(), f.Name) is JObject))
                 {
                     if (f.DeclaringType.Assembly != typeof(Object).Assembly)
                     {
