@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 // The daily challenge and the 7-day sign-in reward, the way a user meets them.
-public class Issue7DailyTests
+public class DailyTests
 {
     static readonly Dictionary<int, int> Score = new Dictionary<int, int> { { 2, 5 }, { 3, 10 }, { 4, 20 }, { 5, 30 }, { 6, 40 }, { 7, 50 }, { 8, 60 } };
 
@@ -79,11 +79,11 @@ public class Issue7DailyTests
 
 // The daily rules through the game's classes, on a bare scene.
 [Collection("InProcess")]
-public class Issue7DailyRuleTests
+public class DailyRuleTests
 {
-    public Issue7DailyRuleTests()
+    public DailyRuleTests()
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "issue7-rules"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "daily-rules"));
         if (GameObject.Find("CanvasRoot") == null)
         {
             var canvas = new GameObject("CanvasRoot");

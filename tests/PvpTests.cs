@@ -14,7 +14,7 @@ using UnityEngine;
 using Xunit;
 
 // The duel: the game (the example, entered through PvpContext) against an opponent speaking the socket protocol.
-public class Issue11PvpTests
+public class PvpTests
 {
     /// <summary>The opponent, a second websocket client: joins as "rival", answers each frame it gets with
     /// react, and returns them all, up to the result.</summary>
@@ -208,9 +208,9 @@ public class Issue11PvpTests
 }
 
 [Collection("InProcess")]
-public class Issue11PvpRuleTests
+public class PvpRuleTests
 {
-    public Issue11PvpRuleTests()
+    public PvpRuleTests()
     {
         if (GameObject.Find("CanvasRoot") == null)
         {

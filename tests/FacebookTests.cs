@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 // Facebook login and binding, gifts between friends, the leaderboard, invite and share, through the example.
-public class Issue9FacebookTests
+public class FacebookTests
 {
     const string Users = "[{\"id\":\"fb1\",\"name\":\"Alice\",\"picture\":\"http://pictures.example/alice.png\",\"friends\":[\"fb2\",\"fb3\"]},"
         + "{\"id\":\"fb2\",\"name\":\"Bob\",\"picture\":\"http://pictures.example/bob.png\",\"friends\":[\"fb1\"]},"

@@ -1,11 +1,18 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Settings, the update prompt and reward, notifications and quit, the way a user meets them.
-public class Issue10PopupTests
+// Settings, the update prompt and reward, the promotion, notifications and quit, the way a user meets them.
+public class PopupTests
 {
+    /// <summary>The items of one panel (or tip) of a printed screen.</summary>
+    static string Part(string screen, string name)
+    {
+        return string.Join("\n", screen.Split('\n').SkipWhile(l => l != name).Skip(1).TakeWhile(l => l.StartsWith("  ")));
+    }
+
     [Fact]
     public void SoundTogglesAreKeptAfterARestart()
     {
@@ -103,15 +110,26 @@ public class Issue10PopupTests
             Assert.DoesNotContain("Exception", output);
         }
     }
+
+    [Fact]
+    public void TheServerSettingOffersThePromotionWithItsPicture()
+    {
+        using (var s = new GameSession("--Promotion_1 \"sale;http://pictures.example/sale.png;melrovan_noads;2000-1-1;2099-12-31\""))
+        {
+            string output = s.Play("wait 3", "screen");
+            Assert.Contains("image: sale.png", Part(GameSession.Screens(output)[0], "PanelPromotion"));
+            Assert.DoesNotContain("Exception", output);
+        }
+    }
 }
 
 // Home's pop-up queue and the promotion window, in-process on a bare canvas.
 [Collection("InProcess")]
-public class Issue10PopupRuleTests
+public class PopupRuleTests
 {
     static PanelHome home;
 
-    public Issue10PopupRuleTests()
+    public PopupRuleTests()
     {
         if (home != null)
         {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue5PlayTests
+public class PlayTests
 {
     static bool Shows(string screen, string line)
     {
@@ -81,7 +81,7 @@ public class Issue5PlayTests
 }
 
 [Collection("InProcess")]
-public class Issue5RuleTests
+public class PlayRuleTests
 {
     class Controller : NormalLevelController
     {
@@ -91,7 +91,7 @@ public class Issue5RuleTests
 
     static Controller Make(int index, params string[] answers)
     {
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "issue5-rules"));
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "play-rules"));
         if (GameBase.Instance == null)
         {
             // Inactive once awake: its requests do not start.
