@@ -62,10 +62,9 @@ public class AnswerDisplayer : MonoBehaviour
             if (cellSizeH < cellSize)
             {
                 cellSize = cellSizeH;
-                // startFirstColX is set only when height limits the size. Otherwise it keeps its
-                // old value, 0 on first layout.
-                startFirstColX = (layoutRect.rect.width - cellSize * numCell) / 2;
             }
+            // When height limits the size the columns are centred; when width does, this is 0.
+            startFirstColX = (layoutRect.rect.width - cellSize * numCell) / 2;
         }
         else
         {
@@ -73,6 +72,7 @@ public class AnswerDisplayer : MonoBehaviour
             // word is too wide, width wins and hasLongLine switches vertical spacing.
             cellSize = layoutRect.rect.height / (numRow + (numRow - 1) * 0.12f + 0.8f);
             float cellSizeH = layoutRect.rect.width / (allAnswerLength + (allAnswerLength - 1) * 0.12f);
+            hasLongLine = false;
             if (cellSizeH < cellSize)
             {
                 hasLongLine = true;

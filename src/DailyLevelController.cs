@@ -70,6 +70,8 @@ public class DailyLevelController : LevelController
         Color lightColor = Color.white;//光芒大小颜色
         Color lineColor = Color.white;//线条颜色
         int wordminLength = dcConfigModel.DC_WordLengthLimit[DailyChallengeManager.Instance.CurrentIndex];
+        // Only the word that reaches the pass score starts LevelClear, not words during its wait.
+        bool wasFinish = sliderDailyTarget.IsFinish();
 
         // Words under the minimum are rejected before lookup so they never count as wrong and do
         // not reset the combo; single letters skip this so a tap is not flagged.
@@ -121,7 +123,7 @@ public class DailyLevelController : LevelController
                 StartCoroutine(ShowTipText(false));
 			}
             
-            if (sliderDailyTarget.IsFinish ()) {
+            if (!wasFinish && sliderDailyTarget.IsFinish ()) {
 				StartCoroutine (LevelClear());
 			}
 
@@ -212,12 +214,13 @@ public class DailyLevelController : LevelController
                         if (hintWord[tips[hintKeys]] == frames[i][j].word.Length - 1)
                         {
                             alreadyAnswers.Add(frames[i][j].word);
+                            bool wasFinish = sliderDailyTarget.IsFinish();
                             sliderDailyTarget.SetValue(dcConfigModel.DC_WordScore[frames[i][j].word.Length]);
                             WordFrame tempFrame = GetWordFrame(frames[i][j].word);
                             if(null != tempFrame){
                                 tempFrame.ShowWord();
                             }
-                            if (sliderDailyTarget.IsFinish())
+                            if (!wasFinish && sliderDailyTarget.IsFinish())
                             {
                                 StartCoroutine(LevelClear());
                             }

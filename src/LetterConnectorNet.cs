@@ -24,12 +24,12 @@ public class LetterConnectorNet : LetterConnector
 					obj.tag = "LetterSelected";
 				}
 
-				// Reaching the letter two back in the path means the swipe doubled back, so the
-				// last letter is dropped and marked selectable again.
-				if (wordsImage.Count > 2 && obj == wordsImage [wordsImage.Count - 3]) {
+				// Reaching the letter before the last one in the path means the swipe doubled back, so
+				// the last letter is dropped and marked selectable again.
+				if (wordsImage.Count > 1 && obj == wordsImage [wordsImage.Count - 2]) {
 					currSelected.Remove (currSelected.Length - 1, 1);
-					wordsImage [wordsImage.Count - 2].tag = "Letter";
-					wordsImage.RemoveAt (wordsImage.Count - 2);
+					wordsImage [wordsImage.Count - 1].tag = "Letter";
+					wordsImage.RemoveAt (wordsImage.Count - 1);
 				}
 			}
 

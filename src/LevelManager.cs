@@ -182,6 +182,13 @@ public class NormalLevelController : LevelController
                 AnimationManager.Instance.PlayCorrectTimes(correctTimes);
 
                 StartCoroutine(ShowTipText(true));
+
+                // Checked only for a new answer, so a repeat answer during the clear's wait does
+                // not start LevelClear again.
+                if(alreadyAnswers.Count >= CurrLevelData.answers.Length)
+                {
+                    StartCoroutine(LevelClear());
+                }
             }
             else
             {
@@ -195,13 +202,6 @@ public class NormalLevelController : LevelController
                 correctTimes = 0;
 
                 StartCoroutine(ShowTipText(false));
-            }
-
-            // Checked on both branches, so a repeat answer can also trigger LevelClear if the
-            // count is already complete.
-            if(alreadyAnswers.Count >= CurrLevelData.answers.Length)
-            {
-                StartCoroutine(LevelClear());
             }
         }
         else if(System.Array.IndexOf(CurrLevelData.bonusAnswers, answer) >= 0)

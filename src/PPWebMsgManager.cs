@@ -109,7 +109,7 @@ public class PPWebMsgManager : IDisposable
         DebugConfig.DebugLog(string.Format("WebSocket.onClose,Code:{0},Reason:{1}", code, reason));
         // Relies on enum order. A close before the result arrives goes to the controller to
         // reconnect or quit. After GameOk, Quit or RoomInfo, the room state is just cleared.
-        if (gamePhase < GamePhase.GameOk)
+        if (_inited && gamePhase < GamePhase.GameOk)
         {
             //抛给游戏处理，是否重连，或者退出游戏
             Loom.QueueOnMainThread(() =>
@@ -317,12 +317,13 @@ public class PPWebMsgManager : IDisposable
 
     public void Dispose()
     {
-        // Cleared first so any message still arriving during teardown is ignored by onMessage.
+        // Cleared first so any message or close still arriving during teardown is ignored, and the
+        // heartbeat is stopped before the socket is dropped.
         _inited = false;
+        _timer.Change(-1, -1);
         _socketProxy.Close();
         _socketProxy = null;
         pvpLevelController = null;
-        _timer.Change(-1, -1);
         _timer.Dispose();
     }
 

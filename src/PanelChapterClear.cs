@@ -163,8 +163,9 @@ public class PanelChapterClear : AnimateInOutPanel
         OnClickContinue();
         if (rewardCoins != null)
         {
-            // Every click adds another handler, but only the first click starts playback because
-            // later ones return early in OnClickContinue.
+            // Only the first click starts playback, because later ones return early in
+            // OnClickContinue; a repeat click replaces the handler rather than adding another.
+            rewardCoins.onFinish -= onRewardFinishOpenShop;
             rewardCoins.onFinish += onRewardFinishOpenShop;
         }
         else
@@ -186,6 +187,7 @@ public class PanelChapterClear : AnimateInOutPanel
         OnClickContinue();
         if (rewardCoins != null)
         {
+            rewardCoins.onFinish -= onRewardFinishOpenLevel;
             rewardCoins.onFinish += onRewardFinishOpenLevel;
         }
         else

@@ -120,7 +120,10 @@ public class PanelDailyFinish : AnimateInOutPanel
     {
         OnClickCollect();
         if (rewardCoins != null)
+        {
+            rewardCoins.onFinish -= onRewardFinishOpenShop;
             rewardCoins.onFinish += onRewardFinishOpenShop;
+        }
         else
             panelHome.OnClickShop();
     }
@@ -134,7 +137,10 @@ public class PanelDailyFinish : AnimateInOutPanel
     {
         OnClickCollect();
         if (rewardCoins != null)
+        {
+            rewardCoins.onFinish -= onRewardFinishOpenLevel;
             rewardCoins.onFinish += onRewardFinishOpenLevel;
+        }
         else
             panelHome.OnClickLevel();
     }

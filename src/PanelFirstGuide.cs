@@ -34,6 +34,7 @@ public class PanelFirstGuide : AnimateInOutPanel
     Transform selfParent;
     Transform gridReParent;
     Transform handParent;
+    Coroutine initDataCoroutine;
 
     protected override void Initialize()
     {
@@ -68,7 +69,7 @@ public class PanelFirstGuide : AnimateInOutPanel
         answerIndex = (int)evt.data;
         if (answerIndex >= level.CurrLevelData.answersCount)
             return;
-        StartCoroutine(InitData());
+        initDataCoroutine = StartCoroutine(InitData());
         AnimationStart();
     }
 
@@ -85,7 +86,7 @@ public class PanelFirstGuide : AnimateInOutPanel
 
         SetupData();
 
-        StartCoroutine(InitData());
+        initDataCoroutine = StartCoroutine(InitData());
     }
 
     public override void OnExit(BaseContext context)
@@ -102,7 +103,10 @@ public class PanelFirstGuide : AnimateInOutPanel
         level.wordGrid.transform.parent.SetParent(gridReParent, false);
         hand.SetParent(handParent, false);
 
-        base.StopCoroutine(InitData());
+        if (null != initDataCoroutine)
+        {
+            StopCoroutine(initDataCoroutine);
+        }
         iTween.Stop();
     }
 

@@ -159,7 +159,8 @@ public class PanelLevelClear : AnimateInOutPanel
         if (rewardCoins != null)
         {
             // Added after continue has already started the animation, so this handler runs after
-            // onRewardFinish.
+            // onRewardFinish; a repeat tap replaces it rather than adding it again.
+            rewardCoins.onFinish -= onRewardFinishOpenShop;
             rewardCoins.onFinish += onRewardFinishOpenShop;
         }
         else
@@ -181,6 +182,7 @@ public class PanelLevelClear : AnimateInOutPanel
         OnClickContinue();
         if (rewardCoins != null)
         {
+            rewardCoins.onFinish -= onRewardFinishOpenLevel;
             rewardCoins.onFinish += onRewardFinishOpenLevel;
         }
         else

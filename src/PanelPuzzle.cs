@@ -58,7 +58,7 @@ public class PanelPuzzle : AnimateInOutPanel
         base.OnEnter(context);
         // SetData must run before InitData; it hides the home foreground, and OnExit restores it.
         SetData();
-        LevelManager.Instance.Controller.InitData(GameType.Normal, tipsText, layoutRect, sliderDailyTarget);
+        LevelManager.Instance.Controller.InitData(LevelManager.Instance.gameType, tipsText, layoutRect, sliderDailyTarget);
         HideStar();
     }
 

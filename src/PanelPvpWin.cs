@@ -20,9 +20,15 @@ public class PanelPvpWin : AnimateInOutPanel {
 
     private RewardCoins rewardCoins;
 
+    /// <summary>
+    /// Set by the first continue or quit, so a later tap can't leave the panel a second time.
+    /// </summary>
+    private bool isClickLeave;
+
     public override void OnEnter(BaseContext context)
     {
         base.OnEnter(context);
+        isClickLeave = false;
         LevelManager.Instance.Controller.GetButterCount();
         panelHome = PanelHome.Instance;
         // Home buttons are hidden here and restored in OnExit, so the two calls must stay paired.
@@ -67,6 +73,10 @@ public class PanelPvpWin : AnimateInOutPanel {
     /// otherwise it runs at once.
     /// </summary>
     private void OnClickQuite() {
+        if (isClickLeave) {
+            return;
+        }
+        isClickLeave = true;
         if (rewardCoins != null) {
             rewardCoins.onFinish += onRewardFinishQuite;
             rewardCoins.Play();
@@ -104,6 +114,10 @@ public class PanelPvpWin : AnimateInOutPanel {
     /// Pops this panel and opens a fresh duel panel, after the reward animation if one is pending.
     /// </summary>
     public void OnClickContinue() {
+        if (isClickLeave) {
+            return;
+        }
+        isClickLeave = true;
         if (rewardCoins != null) {
             rewardCoins.onFinish += onRewardFinish;
             rewardCoins.Play();
@@ -131,18 +145,29 @@ public class PanelPvpWin : AnimateInOutPanel {
     }
 
     /// <summary>
-    /// Leaves for a new duel first, then opens the shop over it.
+    /// Leaves for a new duel first, then opens the shop over it; with a reward pending, once the
+    /// reward animation has ended.
     /// </summary>
     public void OnClickShop()
     {
         OnClickContinue();
-        panelHome.OnClickShop();
+        if (rewardCoins != null) {
+            rewardCoins.onFinish -= panelHome.OnClickShop;
+            rewardCoins.onFinish += panelHome.OnClickShop;
+        } else {
+            panelHome.OnClickShop();
+        }
     }
 
     public void OnClickLevel()
     {
         OnClickContinue();
-        panelHome.OnClickLevel();
+        if (rewardCoins != null) {
+            rewardCoins.onFinish -= panelHome.OnClickLevel;
+            rewardCoins.onFinish += panelHome.OnClickLevel;
+        } else {
+            panelHome.OnClickLevel();
+        }
     }
 
     /// <summary>

@@ -108,11 +108,12 @@ public class PvpLevelController : LevelController {
             reconnectFailCoroutine = null;
         }
         _socketClosing = false;
-        // isReconnectPanelShow is not cleared here, so a later hideReconnectPanel may pop another
-        // panel.
+        // isReconnectPanelShow is cleared with the pop, so a later hideReconnectPanel pops no
+        // other panel and the next drop shows the reconnect panel again.
         if (isReconnectPanelShow)
         {
             PanelManager.Instance.PopPanel();
+            isReconnectPanelShow = false;
         }
         PanelPvp.Instance.Reconnect(data);
     }

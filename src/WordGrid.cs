@@ -15,6 +15,7 @@ public class WordGrid : MonoBehaviour
     private int letterCount;
     public List<LetterPointItem> letterItem = new List<LetterPointItem>();
     public List<Vector3> letterPositions = new List<Vector3>();
+    private Coroutine shuffleCoroutine;
     public void SetData(string[] letters)
     {
         this.letters = letters;
@@ -74,7 +75,7 @@ public class WordGrid : MonoBehaviour
         }
         // The letters are swapped 0.3 s after the shuffle tween starts, so the change happens
         // while it plays.
-        StartCoroutine(ShuffleWords(0.3f));
+        shuffleCoroutine = StartCoroutine(ShuffleWords(0.3f));
     }
 
     IEnumerator ShuffleWords(float timer)
@@ -113,6 +114,11 @@ public class WordGrid : MonoBehaviour
 
     public void ClearData()
     {
+        // A shuffle still waiting would otherwise read the cleared letters.
+        if (shuffleCoroutine != null)
+        {
+            StopCoroutine(shuffleCoroutine);
+        }
         angle = 0;
         foreach (var item in letterItem)
         {

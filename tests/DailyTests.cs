@@ -25,8 +25,9 @@ public class DailyTests
         {
             // Today's first stage, as the server hands it out.
             var client = new HttpClient(new HttpClientHandler { UseProxy = false });
-            JsonElement stage = JsonDocument.Parse(client.GetStringAsync("http://localhost:" + s.Port + "/admin/today/challenge").Result)
-                .RootElement.GetProperty("data").GetProperty("words")[0];
+            JsonElement stages = JsonDocument.Parse(client.GetStringAsync("http://localhost:" + s.Port + "/admin/today/challenge").Result)
+                .RootElement.GetProperty("data").GetProperty("words");
+            JsonElement stage = stages[0];
             List<string> words = stage.GetProperty("words").EnumerateArray().Concat(stage.GetProperty("bonus_words").EnumerateArray())
                 .Select(w => w.GetString()).OrderByDescending(w => w.Length).ToList();
             string first = words.Last();
@@ -73,6 +74,27 @@ public class DailyTests
             Assert.Contains("text: 0/40", GameSession.Screens(again)[0]);
             Assert.DoesNotContain("PanelDailyHelp", again);
             Assert.DoesNotContain("Exception", again);
+
+            // Stages 2 to 5 played with their longest words (40 to 100 points, 3 and 4 letters and more) end on the finish
+            // panel: its shop, tapped twice while the reward plays, opens once.
+            var finish = new List<string> { "wait 3", "tap dailyButton", "wait 2" };
+            int[] pass = { 40, 60, 80, 100 }, shortest = { 3, 3, 4, 4 };
+            for (int i = 0; i < 4; i++)
+            {
+                JsonElement next = stages[i + 1];
+                List<string> longest = next.GetProperty("words").EnumerateArray().Concat(next.GetProperty("bonus_words").EnumerateArray())
+                    .Select(w => w.GetString()).Where(w => w.Length >= shortest[i]).OrderByDescending(w => w.Length).ToList();
+                for (int score = 0, k = 0; score < pass[i]; score += Score[longest[k++].Length])
+                {
+                    finish.Add("swipe " + longest[k]);
+                }
+                finish.AddRange(i < 3 ? new[] { "wait 3", "tap continueButton", "wait 4" }
+                    : new[] { "wait 3", "screen", "tap shopButton", "tap shopButton", "wait 4" });
+            }
+            string finished = s.Play(finish.ToArray());
+            Assert.Contains("PanelDailyFinish", GameSession.Screens(finished)[0]);
+            Assert.Single(finished.Split('\n'), line => line.StartsWith("Analytics event: ClickShop"));
+            Assert.DoesNotContain("Exception", finished);
         }
     }
 }
@@ -190,7 +212,9 @@ public class DailyRuleTests
         Swipe(c, "STONE");
         Assert.Equal(50, Math.Round(c.sliderDailyTarget.slider.value));
         Assert.False(c.sliderDailyTarget.IsFinish());
-        Swipe(c, "TONES");
+        // A word found during the clear's one-second wait clears the stage no second time.
+        c.Validate("TONES");
+        Swipe(c, "NOTES");
         Assert.True(c.sliderDailyTarget.IsFinish());
         Assert.Equal(4, DailyChallengeManager.Instance.CurrentIndex);
     }

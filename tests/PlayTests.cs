@@ -78,6 +78,28 @@ public class PlayTests
             Assert.DoesNotContain("Exception", output);
         }
     }
+
+    [Fact]
+    public void TheShopTappedTwiceOnALevelOrChapterClearOpensOnceOverTheNextLevel()
+    {
+        using (var s = new GameSession())
+        {
+            // Levels 1 to 4: the first ends on the level clear, the fourth on chapter 1's clear. Their shop, tapped twice
+            // while the reward plays, opens once: closed, it leaves the next level to play.
+            string[] shopTwice = { "wait 3", "tap shopButton", "tap shopButton", "wait 4", "tap buttonClose", "wait 1" };
+            string[] next = { "wait 3", "tap continueButton", "wait 4" };
+            string output = s.Play(new[] { "wait 3", "tap buttonYes", "wait 2", "tap startButton", "wait 2", "swipe AT", "swipe CAT", "swipe ACT" }
+                .Concat(shopTwice).Concat(new[] { "swipe GO", "wait 1", "screen", "swipe DOG", "swipe GOD" })
+                .Concat(next).Concat(new[] { "swipe AT", "swipe EAT", "swipe TEA", "swipe ATE" })
+                .Concat(next).Concat(new[] { "swipe RAT", "swipe ART", "swipe STAR", "swipe RATS" })
+                .Concat(shopTwice).Concat(new[] { "swipe OH", "wait 1", "screen" }).ToArray());
+            var screens = GameSession.Screens(output);
+            Assert.Contains("PanelPuzzle\n  image: G\n  image: O\n", screens[0]);
+            Assert.Contains("PanelPuzzle\n  image: O\n  image: H\n", screens[1]);
+            Assert.DoesNotContain("PanelShop", screens[1]);
+            Assert.DoesNotContain("Exception", output);
+        }
+    }
 }
 
 [Collection("InProcess")]

@@ -126,7 +126,16 @@ public class PvpTests
             var commands = new List<string> { "wait 3", "tap buttonYes", "wait 1", "pvp", "wait 5", "screen",
                 "swipe TA", "tap buttonHint", "tap buttonShuffle", "wait 2", "screen", "swipe CAT", "wait 2" };
             commands.AddRange(new[] { "DOG", "EAT", "STAR", "HOME" }.SelectMany(word => new[] { "swipe " + word, "wait 2" }));
-            commands.AddRange(new[] { "screen", "tap quitButton", "wait 3", "screen" });
+            commands.AddRange(new[] { "screen", "tap quitButton", "tap continueButton", "wait 3", "screen",
+                "pvp", "wait 3", "screen", "tap shopButton", "tap quitButton", "wait 4", "screen" });
+            // The next rival quits as its duel starts.
+            opponent.ContinueWith(_ => Rival(s.Port, async (frame, send) =>
+            {
+                if ((string)frame["ppevent"] == "start")
+                {
+                    await send(new { uid = "rival", ppevent = "quit" });
+                }
+            }));
             string output = s.Play(commands.ToArray());
             var screens = GameSession.Screens(output);
             Assert.True(opponent.Wait(10000));
@@ -152,6 +161,14 @@ public class PvpTests
             Assert.Contains("Coins Reward + 25", screens[2]);
             Assert.Contains("PanelHome", screens[3]);
             Assert.Contains("text: 115", screens[3]);
+            // Continue tapped after quit, while the reward plays, does nothing.
+            Assert.DoesNotContain("PanelPvp", screens[3]);
+            // The next rival quits: the game wins. The shop, tapped while the reward plays, opens over a new duel once the
+            // reward is paid, and quit tapped after it does nothing.
+            Assert.Contains("Coins Reward + 0", screens[4]);
+            Assert.Contains("PanelShop", screens[5]);
+            Assert.Contains("PanelPvp\n", screens[5]);
+            Assert.DoesNotContain("PanelPvpWin", screens[5]);
             Assert.DoesNotContain("Exception", output);
         }
     }
@@ -254,6 +271,15 @@ public class PvpRuleTests
         panel.SetRoundOK(JsonUtility.FromJson<RoundOk>("{\"uid\":\"rival\",\"ppevent\":\"update\",\"data\":{\"roundok\":2}}"));
         Assert.Equal(new[] { "S", "T", "A", "R" }, Letters(panel.opponentConnector));
         Assert.Equal(2, Shown(panel.opponentStars));
+        // The rival's relayed swipe is drawn on its board; going back onto the letter before the last takes that last one off.
+        LineRenderer line = panel.opponentConnector.transform.Find("Grid").GetComponent<LineRenderer>();
+        panel.SetTempAnswer(new TempAnswer("rival", "S"));
+        panel.SetTempAnswer(new TempAnswer("rival", "ST"));
+        int two = line.positionCount;
+        panel.SetTempAnswer(new TempAnswer("rival", "STA"));
+        Assert.True(line.positionCount > two);
+        panel.SetTempAnswer(new TempAnswer("rival", "ST"));
+        Assert.Equal(two, line.positionCount);
         Assert.Empty(Letters(panel.userConnector));
         panel.SetRoundOK(JsonUtility.FromJson<RoundOk>("{\"uid\":\"me\",\"ppevent\":\"update\",\"data\":{\"roundok\":1}}"));
         Assert.Equal(new[] { "D", "O", "G" }, Letters(panel.userConnector));
