@@ -20,6 +20,7 @@ public class AnimationManager : MonoBehaviour
     AnswerAnimation[] answerAnimation = new AnswerAnimation[5];
 
     RemindItem remindItem;
+    int maskCount;
     private static AnimationManager _instance;
     public static AnimationManager Instance
     {
@@ -222,15 +223,19 @@ public class AnimationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the mask on top to block input for time seconds. Overlapping calls can each turn it off
-    /// early.
+    /// Puts the mask on top to block input for time seconds. With overlapping calls it stays until
+    /// the last of them ends.
     /// </summary>
     IEnumerator OnAnimationFinish(float time)
     {
+        maskCount++;
         maskPanel.transform.SetAsLastSibling();
         maskPanel.SetActive(true);
         yield return new WaitForSeconds(time);
-        maskPanel.SetActive(false);
+        if (--maskCount == 0)
+        {
+            maskPanel.SetActive(false);
+        }
     }
 
     public IEnumerator PlayTips(GameObject parent)

@@ -21,6 +21,7 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
     private float _pantograph;
     List<RectTransform> _rectChildTrans = new List<RectTransform>();
     List<BelongRect> _showTrans = new List<BelongRect>();
+    List<Coroutine> _moves = new List<Coroutine>();
     GameObject _selectGameobj;
     public BelongAllDelegate BelongDel { get; set; }
     private int _center = 0;
@@ -63,18 +64,24 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
         // so later frames do not restart them.
         if (beginAnim)
         {
+            // Tweens of an earlier change still running would fight the new ones.
+            foreach (Coroutine move in _moves)
+            {
+                StopCoroutine(move);
+            }
+            _moves.Clear();
             for (int i = 0; i < _showTrans.Count; i++)
             {
                 _showTrans[i].IsAnim = true;
-                StartCoroutine(MovePos(_showTrans[i], _showTrans[i].ToPos,  0.1f));
-                StartCoroutine(MoveScale(_showTrans[i], _showTrans[i].ToScale, 0.1f));
+                _moves.Add(StartCoroutine(MovePos(_showTrans[i], _showTrans[i].ToPos,  0.1f)));
+                _moves.Add(StartCoroutine(MoveScale(_showTrans[i], _showTrans[i].ToScale, 0.1f)));
                 if (_showTrans[i].IsCenter)
                 {
                     _showTrans[i].TranFrom.GetComponent<CanvasRenderer>().SetColor(new UnityEngine.Color(255, 255, 255, 1));
                 }
                 else
                 {
-                    _showTrans[i].TranFrom.GetComponent<CanvasRenderer>().SetColor(new UnityEngine.Color(120, 120, 120,0.5f));
+                    _showTrans[i].TranFrom.GetComponent<CanvasRenderer>().SetColor(new UnityEngine.Color(120 / 255f, 120 / 255f, 120 / 255f, 0.5f));
                 }
             }
             beginAnim = false;
@@ -161,7 +168,7 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
             }
             else
             {
-                _rectChildTrans[_element].GetComponent<CanvasRenderer>().SetColor(new UnityEngine.Color(120, 120, 120, 0.5f));
+                _rectChildTrans[_element].GetComponent<CanvasRenderer>().SetColor(new UnityEngine.Color(120 / 255f, 120 / 255f, 120 / 255f, 0.5f));
             }
             Vector2 _vec = new Vector2(1 - Pantograph * _elementDefab, 1 - Pantograph * _elementDefab);
             _rectChildTrans[_element].localScale = _vec;
@@ -320,8 +327,8 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
     }
     public void OnEndDrag(PointerEventData eventData)
     {
-        // Center's setter calls SetCenter itself. At the last page the increment first logs out of
-        // range, then the clamp assigns again and retargets.
+        // Center's setter calls SetCenter itself. At either end the step only logs out of range and
+        // the centre stays, so the clamp finds nothing to change.
         if (isSwitch)//向右滑动
         {
             SetCenter(Center);
@@ -391,9 +398,9 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
         }
         set
         {
-            // Every assignment runs a full SetCenter retarget and animation.
-            _center = value;
-            SetCenter(_center);
+            // Every assignment runs a full SetCenter retarget and animation; SetCenter moves _center
+            // itself, after clearing the old centre.
+            SetCenter(value);
         }
     }
     public int ChildCount { get { return _rectChildTrans.Count; } }

@@ -579,7 +579,7 @@ public class GameBase : MonoBehaviour
 		// The first start after an update pays the update reward once (a new player has no version
 		// kept). It waits for home's own pop-up, so that it lies on top and its close pops itself.
 		yield return new WaitForSeconds(1f);
-		if (float.Parse(PlayerPrefs.GetString("LastAppVersion", GlobalConfig.APP_V)) < float.Parse(GlobalConfig.APP_V))
+		if (new System.Version(PlayerPrefs.GetString("LastAppVersion", GlobalConfig.APP_V)) < new System.Version(GlobalConfig.APP_V))
 		{
 			PanelManager.Instance.PushPanel(new MessageContext(MessageContext.UPDATE_SUCCESS));
 		}

@@ -250,7 +250,9 @@ public class PanelHome : AnimateOutPanel
         pvpButton.onClick.RemoveListener(OnClickPVP);
 
         Global.eventDispatcher.removeEventListener("coinsChanged", OnCoinsChanged);
+        Global.eventDispatcher.removeEventListener("coinsChanged", SetGameDot);
         Global.eventDispatcher.removeEventListener("levelChanged", OnLevelChanged);
+        Global.eventDispatcher.removeEventListener("dailyChanged", OnLevelChanged);
 
         Global.eventDispatcher.removeEventListener("playLevel", OnPlayLvel);
 
@@ -842,16 +844,16 @@ public class PanelHome : AnimateOutPanel
         }
 #region 升级弹窗
 
-			// The versions are compared as floats, and the integer part counts as the major
+			// The versions are compared part by part, and the first part counts as the major
 			// version. Local "1.2" with server "2.0" gives 2 > 1, a major update
-			// (UpdateContext(true)). Server "1.3" has the same integer part and gives
+			// (UpdateContext(true)). Server "1.3" or "1.10" has the same first part and gives
 			// UpdateContext(false).
-			float localVersion = float.Parse (GlobalConfig.APP_V);
+			System.Version localVersion = new System.Version (GlobalConfig.APP_V);
 
-			float netVersion = float.Parse (GameServerConfigInfoManager.Instance.serverInfo.APP_V);
+			System.Version netVersion = new System.Version (GameServerConfigInfoManager.Instance.serverInfo.APP_V);
 
 			if (netVersion > localVersion) {
-				if ((int)netVersion > (int)localVersion) {
+				if (netVersion.Major > localVersion.Major) {
 				
 					PanelManager.Instance.PushPanel (new UpdateContext (true));
 				} else {

@@ -28,6 +28,7 @@ public class RemindContext {
 public class RemindItem : MonoBehaviour {
     private Text textRemind;
     private float time;
+    private Coroutine hiding;
 
     private void Awake() {
         transform.SetParent(GameObject.Find("CanvasRoot").transform, false);
@@ -43,7 +44,7 @@ public class RemindItem : MonoBehaviour {
         if (time > 0) {
             time -= Time.deltaTime;
         } else if (time < 0) {
-            StartCoroutine(HideSelf(0.5f));
+            hiding = StartCoroutine(HideSelf(0.5f));
             time = 0;
         }
     }
@@ -53,6 +54,10 @@ public class RemindItem : MonoBehaviour {
     /// transparent.
     /// </summary>
     public void ShowRemind(string context) {
+        // A fade still waiting from an earlier reminder would hide this one.
+        if (hiding != null) {
+            StopCoroutine(hiding);
+        }
         time = 0.3f;
         textRemind.text = context;
         textRemind.color = new Color(textRemind.color.r, textRemind.color.g, textRemind.color.b, 1);
@@ -74,8 +79,7 @@ public class RemindItem : MonoBehaviour {
             tweenAlpha[i].endPos = 0;
             tweenAlpha[i].Play();
         }
-        // If ShowRemind runs again during these two seconds the running routine still hides the
-        // object.
+        // ShowRemind stops this routine, so a new reminder shown during these two seconds stays.
         yield return new WaitForSeconds(2);
         this.gameObject.SetActive(false);
     }

@@ -13,7 +13,8 @@ public class SliderContext : MonoBehaviour {
         targetValue = slider.value + value;
         tweenValue.startPos = slider.value;
         tweenValue.endPos = targetValue;
-        // The handler is added on every call, so it is attached once more each time.
+        // Removed first, so the handler stays attached once however often this runs.
+        tweenValue.OnValueChanged -= AddSliderValue;
         tweenValue.OnValueChanged += AddSliderValue;
         tweenValue.Play();
         context.text = targetValue + "/" + slider.maxValue;

@@ -63,12 +63,12 @@ public class TweenAnimation : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Each sibling's tweenRunner must already exist, created by its Init.
+	/// A sibling whose Init has not run yet has no tweenRunner, and so no tween to stop.
 	/// </summary>
 	public virtual void PauseOtherTween() {
 		var coms = transform.GetComponents<TweenAnimation> ();
 		foreach (var com in coms) {
-			if (com != this)
+			if (com != this && com.tweenRunner != null)
 				com.tweenRunner.Cleanup ();
 		}
 	}

@@ -72,6 +72,10 @@ public class PopupTests
             string third = s.Play("wait 3", "screen");
             Assert.DoesNotContain("Update Success!", third);
             Assert.DoesNotContain("Exception", first + second + third);
+
+            // Versions compare part by part: 1.1.9 is older than this release.
+            File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("\"LastAppVersion\": \"" + GlobalConfig.APP_V + "\"", "\"LastAppVersion\": \"1.1.9\""));
+            Assert.Contains("text: Update Success!", s.Play("wait 3", "screen"));
         }
     }
 
@@ -203,6 +207,11 @@ public class PopupRuleTests
         info.Promotion_1 = "null";
         Assert.True(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
         info.APP_V = "1.3";
+        Assert.False(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
+        // Versions compare part by part.
+        info.APP_V = "1.10";
+        Assert.False(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
+        info.APP_V = "1.2.1";
         Assert.False(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
         info.APP_V = GlobalConfig.APP_V;
         Assert.IsType<DailyRewardContext>(ShowTips());

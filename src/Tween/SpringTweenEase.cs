@@ -182,8 +182,8 @@ namespace Tween
                 cAcceleration = springTension * (_targetValue - tempPosition) - springFriction * tempVelocity;
 
                 // Step 4:
-                tempPosition = position + cVelocity * SOLVER_TIMESTEP_SEC * 0.5f;
-                tempVelocity = velocity + cAcceleration * SOLVER_TIMESTEP_SEC * 0.5f;
+                tempPosition = position + cVelocity * SOLVER_TIMESTEP_SEC;
+                tempVelocity = velocity + cAcceleration * SOLVER_TIMESTEP_SEC;
 
                 dVelocity = tempVelocity;
                 dAcceleration = springTension * (_targetValue - tempPosition) - springFriction * tempVelocity;

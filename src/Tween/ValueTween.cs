@@ -48,12 +48,12 @@ namespace Tween {
 		}
 
 		/// <summary>
-		/// The ease is stepped only while a change callback is subscribed. With none, isDone never
-		/// changes.
+		/// The ease is stepped on every call; the new value goes to the change callback if one is
+		/// subscribed.
 		/// </summary>
 		public void TweenValue(float elapsedTime) {
+			var newValue = _ease.GetValue (elapsedTime);
 			if (null != OnChangeCallback) {
-				var newValue = _ease.GetValue (elapsedTime);
 				OnChangeCallback (newValue);
 			}
 		}
@@ -104,7 +104,10 @@ namespace Tween {
 			Cleanup ();
 			// for tweening, if the gameobject is inactive, then just snap to the target value.
 			if (!_coroutineContainer.gameObject.activeInHierarchy) {
-				// Only Finished runs here; no value goes through the change callback.
+				// The tween is run through at once, so its last value is the target.
+				while (info.ValidTarget() && !info.isDone) {
+					info.TweenValue (1f);
+				}
 				info.Finished ();
 				return;
 			}

@@ -49,10 +49,10 @@ namespace UnityEngine.UI
 			// setup callback
 			_toggle.onValueChanged.AddListener(OnValueChanged);
 
-			// setup toggle group
-			if (null == _toggle.group)
+			// setup toggle group; the accordion may not be awake yet, so its own group stands in
+			if (null == _toggle.group && null != _accordion)
 			{
-				_toggle.group = _accordion.toggleGroup;
+				_toggle.group = null != _accordion.toggleGroup ? _accordion.toggleGroup : _accordion.GetComponent<ToggleGroup>();
 			}
 		}
 
