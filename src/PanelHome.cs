@@ -844,13 +844,13 @@ public class PanelHome : AnimateOutPanel
         }
 #region 升级弹窗
 
-			// The versions are compared part by part, and the first part counts as the major
-			// version. Local "1.2" with server "2.0" gives 2 > 1, a major update
-			// (UpdateContext(true)). Server "1.3" or "1.10" has the same first part and gives
-			// UpdateContext(false).
-			System.Version localVersion = new System.Version (GlobalConfig.APP_V);
+			// The versions are compared part by part (".0" added, so a one-part version parses too),
+			// and the first part counts as the major version. Local "1.2" with server "2.0" gives
+			// 2 > 1, a major update (UpdateContext(true)). Server "1.3" or "1.10" has the same first
+			// part and gives UpdateContext(false).
+			System.Version localVersion = new System.Version (GlobalConfig.APP_V + ".0");
 
-			System.Version netVersion = new System.Version (GameServerConfigInfoManager.Instance.serverInfo.APP_V);
+			System.Version netVersion = new System.Version (GameServerConfigInfoManager.Instance.serverInfo.APP_V + ".0");
 
 			if (netVersion > localVersion) {
 				if (netVersion.Major > localVersion.Major) {

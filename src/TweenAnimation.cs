@@ -56,9 +56,11 @@ public class TweenAnimation : MonoBehaviour {
 
     public IEnumerator StartTween(float delay)
     {
-        // WaitForSeconds follows Time.timeScale, unlike the tween itself, which uses unscaled
-        // time.
-        yield return new WaitForSeconds(delay);
+        // WaitForSeconds follows Time.timeScale, so a tween that ignores it waits in real time.
+        if (info.ignoreTimeScale)
+            yield return new WaitForSecondsRealtime(delay);
+        else
+            yield return new WaitForSeconds(delay);
         tweenRunner.StartTween(info);
     }
 

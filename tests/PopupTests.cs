@@ -208,11 +208,13 @@ public class PopupRuleTests
         Assert.True(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
         info.APP_V = "1.3";
         Assert.False(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
-        // Versions compare part by part.
+        // Versions compare part by part; a one-part version is a major one.
         info.APP_V = "1.10";
         Assert.False(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
         info.APP_V = "1.2.1";
         Assert.False(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
+        info.APP_V = "2";
+        Assert.True(Assert.IsType<UpdateContext>(ShowTips()).isMustUpdate);
         info.APP_V = GlobalConfig.APP_V;
         Assert.IsType<DailyRewardContext>(ShowTips());
         Assert.IsType<UnLockContext>(ShowTips());

@@ -520,6 +520,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>No time scale here: game time is real time.</summary>
+    public sealed class WaitForSecondsRealtime
+    {
+        internal readonly float seconds;
+
+        public WaitForSecondsRealtime(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
     public class AsyncOperation
     {
         volatile bool m_IsDone;
@@ -857,7 +868,7 @@ namespace UnityEngine
             }
             object yielded = c.routine.Current;
             c.resumeFrame = frame + 1;
-            c.resumeTime = yielded is WaitForSeconds wait ? time + wait.seconds : 0;
+            c.resumeTime = yielded is WaitForSeconds wait ? time + wait.seconds : yielded is WaitForSecondsRealtime real ? time + real.seconds : 0;
             c.waitFor = yielded;
         }
 
