@@ -24,6 +24,11 @@ public class CenterButtonState : MonoBehaviour
         Global.eventDispatcher.addEventListener("coinsChanged", SetState);
     }
 
+    void OnDestroy()
+    {
+        Global.eventDispatcher.removeEventListener("coinsChanged", SetState);
+    }
+
     public void SetState(Event evt = null)
     {
         // SetState runs repeatedly and each run adds a listener, so old ones are cleared first.
@@ -81,6 +86,7 @@ public class CenterButtonState : MonoBehaviour
 
     public void OnClickShare()
     {
+        shareDate = PlayerPrefs.GetString("ShareDate", string.Empty);
         string _shareLink = GameServerConfigInfoManager.Instance.Get_Share_Wordjoy();
         string _imgLink = GameServerConfigInfoManager.Instance.Get_Invite_Wordjoy_PreviewImage();
         UnityFB.share(_shareLink, "ShareLink", "Look I'm sharing a link",
@@ -89,6 +95,7 @@ public class CenterButtonState : MonoBehaviour
 
     public void OnClickInvite()
     {
+        inviteDate = PlayerPrefs.GetString("InviteDate", string.Empty);
         UnityFB.invite(InviteCallback);
     }
     public void OnClickFreeCoin()

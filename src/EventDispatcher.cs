@@ -67,8 +67,9 @@ public class EventDispatcher : IEventDispatcher
         if (m_listeners.TryGetValue(evt.name, out list))
         {
             int i;
-            // Count is read again on every pass, so a listener added during dispatch also runs in
-            // this dispatch.
+            // A copy is walked, so listeners added or removed during dispatch change only later
+            // dispatches.
+            list = new List<EventDispatcherDelegate>(list);
             for (i = 0; i < list.Count; ++i)
             {
                 list[i](evt);

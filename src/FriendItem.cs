@@ -266,6 +266,8 @@ public class FriendItem : MonoBehaviour {
     /// </summary>
     /// <param name="et"></param>
     public void ClearMsgInfo(Event et = null) {
+        //remove consume message listener, added again by the next collect
+        Global.eventDispatcher.removeEventListener("consumeMsg", ClearMsgInfo);
         //get coin
         UserInfoManager.Instance.alterLocalCoin(sendCoin);
         //coin animation

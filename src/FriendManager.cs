@@ -70,8 +70,8 @@ public class FriendManager
 
     public void requestUserInfoByFBIds(Action onRequestUserInfoByFBIdsSucess)
     {
-        // Each call adds another handler, so every success invokes all handlers added so far.
-        this.onRequestUserInfoByFBIdsSucess += onRequestUserInfoByFBIdsSucess;
+        // Each call replaces the handler, so a success invokes only the latest caller's.
+        this.onRequestUserInfoByFBIdsSucess = onRequestUserInfoByFBIdsSucess;
         WWWForm form = new WWWForm();
         List<string> list = new List<string>();
         // SetFBFriendsInfo must have run first, because FbFriends starts null.

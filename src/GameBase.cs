@@ -253,6 +253,10 @@ public class UserInfoManager {
 			var _levelStarString = StarInfo.StarDictionaryToString(StarInfo.LEVEL, _catcheLevelStarInfo);
 			PlayerPrefs.SetString(CacheLevelPreKey, _levelStarString);
 		}
+		else
+		{
+			PlayerPrefs.DeleteKey(CacheLevelPreKey);
+		}
 		return cacheString;
 	}
 
@@ -286,6 +290,7 @@ public class UserInfoManager {
 
 		foreach (var item in levelStarInfo.Keys) {
 			userInfo.setStar(StarInfo.LEVEL, item, levelStarInfo[item]);
+			_catcheLevelStarInfo[item] = levelStarInfo[item];
 
 			if (int.Parse(item) >= userInfo.level) {
 				userInfo.level = int.Parse(item) + 1;
@@ -295,6 +300,7 @@ public class UserInfoManager {
 		var dcStarInfo = getCacheLevel(CacheDailyPreKey, out keys);
 		foreach (var item1 in dcStarInfo.Keys) {
 			userInfo.setStar(StarInfo.DC, item1, dcStarInfo[item1]);
+			_catcheDailyStarInfo[item1] = dcStarInfo[item1];
 		}
 	}
 
@@ -405,6 +411,10 @@ public class UserInfoManager {
 		{
 			var _dcStarString = StarInfo.StarDictionaryToString(StarInfo.DC, _catcheDailyStarInfo);
 			PlayerPrefs.SetString(CacheDailyPreKey, _dcStarString);
+		}
+		else
+		{
+			PlayerPrefs.DeleteKey(CacheDailyPreKey);
 		}
 	}
 

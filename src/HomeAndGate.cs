@@ -15,6 +15,10 @@ public class HomeAndGate : MonoBehaviour {
 
 	}
 
+	void OnDestroy () {
+		Global.eventDispatcher.removeEventListener("TestEvent222444", testEventDispather);
+	}
+
     // Update is called once per frame
     void Update()
     {

@@ -94,18 +94,19 @@ public class PanelManager
     /// </summary>
     public void BackToPanel(BaseContext context)
     {
-        // Panels are popped and exited from the top down until one matches the context. If none
-        // matches, every panel is exited and the stack ends empty.
+        // Panels are popped and exited from the top down until one matches the context, which
+        // stays on the stack and resumes. If none matches, every panel is exited and the stack
+        // ends empty.
         for (int i = contextStack.Count; i > 0; i--)
         {
             BaseContext closeContext = contextStack.Peek();
-            contextStack.Pop();
             PanelBase closePanel = GetPanel(closeContext);
             if (context.IsSame(closeContext))
             {
                 closePanel.OnResume(context);
                 return;
             }
+            contextStack.Pop();
             closePanel.OnExit(closeContext);
         }
     }

@@ -7,7 +7,8 @@ public partial class ResourceManager : MonoBehaviour {
     /// Instantiates the loaded prefab; isCache is passed through to LoadResource.
     /// </summary>
     public GameObject GetObject(string path, bool isCache = false) {
-        GameObject obj = GameObject.Instantiate<GameObject>(LoadResource<GameObject>(path, isCache));
+        GameObject prefab = LoadResource<GameObject>(path, isCache);
+        GameObject obj = null == prefab ? null : GameObject.Instantiate<GameObject>(prefab);
         if (null == obj) {
             DebugConfig.DebugLog("获取物体失败：" + path);
         }

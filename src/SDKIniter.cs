@@ -54,7 +54,7 @@ public class SDKIniter
     }
     private void PurchaserInitSucess(Event evt)
     {
-        // Both handlers remove both listeners, so whichever runs first detaches the pair and
+        // Both handlers remove both listeners, so the first dispatch detaches the pair and
         // neither runs again.
         Global.eventDispatcher.removeEventListener(Purchaser.Purchaser_Initialized_Sucess, PurchaserInitSucess);
         Global.eventDispatcher.removeEventListener(Purchaser.Purchaser_Initialized_Sucess, PurchaserInitFail);

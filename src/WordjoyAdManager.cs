@@ -110,7 +110,8 @@ public class WordjoyAdManager
     /// <returns></returns>
     public bool RewardAdIsReady()
     {
-        return UnityAdManager.Instance.RewardAdIsReady() || AdManager.Instance.adForCoin.IsLoaded();
+        return (!GameServerConfigInfoManager.Instance.serverInfo.AD_NoUnity && UnityAdManager.Instance.RewardAdIsReady())
+            || (!GameServerConfigInfoManager.Instance.serverInfo.AD_NoAdmob && AdManager.Instance.adForCoin.IsLoaded());
     }
 
     /// <summary>

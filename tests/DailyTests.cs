@@ -66,6 +66,8 @@ public class DailyTests
             Assert.Contains("PanelDaily\n", screens[6]);
             Assert.Contains("image: starSprites0", screens[6]);
             Assert.DoesNotContain("Exception", output);
+            // The stage stars the server took are no longer kept to send.
+            Assert.DoesNotContain(UserInfoManager.CacheDailyPreKey, File.ReadAllText(Path.Combine(s.DataPath, "PlayerPrefs.json")));
 
             // After a restart the challenge goes on at stage 2.
             string again = s.Play("wait 3", "tap dailyButton", "wait 2", "screen");

@@ -77,13 +77,18 @@ public class FacebookTests
             output += bob + session.PlayAs("cara", Then("tap buttonSend", "wait 1"));
 
             session.Settings["FB_USER"] = "fb1";
-            string alice = session.Play("wait 3", "screen", "tap fbButton", "wait 2", "tap buttonSend", "wait 2", "screen");
+            string alice = session.Play("wait 3", "screen", "tap fbButton", "wait 2", "tap buttonSend", "wait 2", "screen",
+                "tap Cara", "wait 0.1", "screen");
             var screens = GameSession.Screens(alice);
             // The home badge sums the gifts waiting; the tip names the first sender.
             Assert.Contains("text: +10", Home(screens[0]));
             Assert.Contains("text: Bob +5", screens[0]);
             Assert.Contains("text: 165", Home(screens[1]));
             Assert.Contains("text: +5", Home(screens[1]));
+            // Cara's gift is counted up alone: the row collected first does not pay and count again.
+            string counters = screens[2].Substring(screens[2].IndexOf("(outside panels)"));
+            Assert.Contains("text: 170", counters);
+            Assert.DoesNotContain("text: 165", counters);
             Assert.DoesNotContain("Exception", output + alice);
         }
     }

@@ -32,6 +32,8 @@ public class PlayTests
             Assert.Contains("letter: D", screens[2]);
             Assert.True(Shows(screens[2], "  text: 125"));
             Assert.DoesNotContain("Exception", output);
+            // The stars the server took are no longer kept to send.
+            Assert.DoesNotContain(UserInfoManager.CacheLevelPreKey, File.ReadAllText(Path.Combine(s.DataPath, "PlayerPrefs.json")));
 
             // A restart finds level 2 and the coins on the server; Home goes back to the home screen.
             string again = s.Play("wait 3", "tap startButton", "wait 2", "screen", "tap homeButton", "wait 2", "screen");
@@ -149,6 +151,20 @@ public class PlayRuleTests
         Assert.Equal(840, UserInfoManager.Instance.userInfo.coin);
         // The last word found this way clears the level with 3 stars.
         Assert.Equal(3, UserInfoManager.Instance.userInfo.getStar(StarInfo.LEVEL, "200"));
+    }
+
+    [Fact]
+    public void StarsNotYetSentAtSignInStayCachedWithLaterOnes()
+    {
+        // No request runs here, as when the uploads fail: a sign-in finds the stars an earlier run left unsent.
+        Make(400, "GO");
+        PlayerPrefs.SetString(UserInfoManager.CacheLevelPreKey, "[[\"level\",401,2]]");
+        PlayerPrefs.SetString(UserInfoManager.CacheDailyPreKey, "[[\"dailyChallenge\",2024-3-1,1]]");
+        UserInfoManager.Instance.setUserInfo(new UserInfo { coin = 1000, level = 1, properties = new StarInfo[0] });
+        UserInfoManager.Instance.alterLevel("402", 3);
+        UserInfoManager.Instance.alterDailyLevel("2024-3-2", 1);
+        Assert.Equal(2, StarInfo.StringToStarDictionary(PlayerPrefs.GetString(UserInfoManager.CacheLevelPreKey, ""))["401"]);
+        Assert.Equal(1, StarInfo.StringToStarDictionary(PlayerPrefs.GetString(UserInfoManager.CacheDailyPreKey, ""))["2024-3-1"]);
     }
 
     [Fact]

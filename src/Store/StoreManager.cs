@@ -119,6 +119,10 @@ namespace Store
         protected void ParseJsonData(string json)
         {
             ProductList = JsonUtility.FromJson<NetResponseModel<ProductInfo[]>>(json);
+            foreach (ProductInfo info in ProductList.data)
+            {
+                productInfos[info.pid] = info;
+            }
         }
         public ProductInfo GetProductInfo(string id)
         {
