@@ -127,7 +127,10 @@ public class PanelDailyClear : AnimateInOutPanel
     {
         OnClickContinue();
         if (rewardCoins != null)
+        {
+            rewardCoins.onFinish -= onRewardFinishOpenShop;
             rewardCoins.onFinish += onRewardFinishOpenShop;
+        }
         else
             panelHome.OnClickShop();
 
@@ -146,7 +149,10 @@ public class PanelDailyClear : AnimateInOutPanel
     {
         OnClickContinue();
         if (rewardCoins != null)
+        {
+            rewardCoins.onFinish -= onRewardFinishOpenLevel;
             rewardCoins.onFinish += onRewardFinishOpenLevel;
+        }
         else
             panelHome.OnClickLevel();
     }

@@ -6,11 +6,11 @@ public class SliderContext : MonoBehaviour {
     public TweenValue tweenValue;
     private float targetValue;
     /// <summary>
-    /// Value is added to the current value, not set; the label shows the target straight away while
-    /// the bar animates.
+    /// Value is added to the last target, not set, so it counts in full while the bar still animates;
+    /// the label shows the target straight away.
     /// </summary>
     public void SetValue(float value) {
-        targetValue = slider.value + value;
+        targetValue += value;
         tweenValue.startPos = slider.value;
         tweenValue.endPos = targetValue;
         // Removed first, so the handler stays attached once however often this runs.
@@ -27,6 +27,7 @@ public class SliderContext : MonoBehaviour {
         slider.maxValue = end;
         // Starts the bar at 0 whatever minValue is.
         slider.value = 0;
+        targetValue = 0;
         context.text = slider.value + "/" + slider.maxValue;
     }
     /// <summary>

@@ -78,7 +78,8 @@ public class DailyTests
             Assert.DoesNotContain("Exception", again);
 
             // Stages 2 to 5 played with their longest words (40 to 100 points, 3 and 4 letters and more) end on the finish
-            // panel: its shop, tapped twice while the reward plays, opens once.
+            // panel. Stage 2's clear and the finish panel each open the shop once when it is tapped twice while the reward
+            // plays; closed, the first leaves stage 3 to play.
             var finish = new List<string> { "wait 3", "tap dailyButton", "wait 2" };
             int[] pass = { 40, 60, 80, 100 }, shortest = { 3, 3, 4, 4 };
             for (int i = 0; i < 4; i++)
@@ -90,12 +91,13 @@ public class DailyTests
                 {
                     finish.Add("swipe " + longest[k]);
                 }
-                finish.AddRange(i < 3 ? new[] { "wait 3", "tap continueButton", "wait 4" }
+                finish.AddRange(i == 0 ? new[] { "wait 3", "tap shopButton", "tap shopButton", "wait 4", "tap buttonClose", "wait 1" }
+                    : i < 3 ? new[] { "wait 3", "tap continueButton", "wait 4" }
                     : new[] { "wait 3", "screen", "tap shopButton", "tap shopButton", "wait 4" });
             }
             string finished = s.Play(finish.ToArray());
             Assert.Contains("PanelDailyFinish", GameSession.Screens(finished)[0]);
-            Assert.Single(finished.Split('\n'), line => line.StartsWith("Analytics event: ClickShop"));
+            Assert.Equal(2, finished.Split('\n').Count(line => line.StartsWith("Analytics event: ClickShop")));
             Assert.DoesNotContain("Exception", finished);
         }
     }
@@ -208,7 +210,8 @@ public class DailyRuleTests
         Assert.Equal(new[] { "NOTE", "NOTES", "STONE", "TONES" }, c.CurrLevelData.answers.OrderBy(w => w));
         Swipe(c, "ONE");
         Assert.Equal("0/80", c.sliderDailyTarget.context.text);
-        Swipe(c, "NOTE");
+        // A word scored while the bar still moves counts in full.
+        c.Validate("NOTE");
         Swipe(c, "STONE");
         Assert.Equal(50, Math.Round(c.sliderDailyTarget.slider.value));
         Swipe(c, "STONE");
