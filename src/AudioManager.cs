@@ -135,12 +135,12 @@ public class AudioManager : MonoBehaviour {
     /// <summary>
     /// close the music
     /// </summary>
-    /// <param name="isClose"></param>
-    public void CloseMusic(bool isClose)
+    /// <param name="isOn"></param>
+    public void CloseMusic(bool isOn)
     {
         // true turns music on and restarts GameBg. false turns it off. Either way the setting is
         // saved.
-        if (!isClose)
+        if (!isOn)
         {
             isMusicPlay = 0;
             sourceMusic.Stop();
@@ -225,11 +225,11 @@ public class AudioManager : MonoBehaviour {
     /// <summary>
     /// close the sound
     /// </summary>
-    /// <param name="isClose"></param>
-    public void CloseEffect(bool isClose)
+    /// <param name="isOn"></param>
+    public void CloseEffect(bool isOn)
     {
         // true enables effects. Turning them off does not stop an effect already playing.
-        if (!isClose)
+        if (!isOn)
         {
             isEffectPlay = 0;
         }
