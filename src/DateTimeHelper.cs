@@ -19,7 +19,7 @@ public static class DateTimeHelper
 	public static int ConvertDateTimeInt(DateTime time)
 	{
 		DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(unixStandardTime);
-		TimeSpan span = (DateTime)time - startTime;
+		TimeSpan span = time - startTime;
 		return (int)span.TotalSeconds;
 	}
 
