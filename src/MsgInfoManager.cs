@@ -135,16 +135,16 @@ public class MsgInfoManager {
     {
     }
 
-    float frame;
+    float elapsedTime;
     /// <summary>
     /// Must be called every frame; polls after 30 accumulated seconds, resetting to 0 so any
     /// overshoot is dropped.
     /// </summary>
     public void update()
     {
-        frame += Time.deltaTime;
-        if (frame >= 30) {
-            frame = 0;
+        elapsedTime += Time.deltaTime;
+        if (elapsedTime >= 30) {
+            elapsedTime = 0;
             receiveMsg();
         }
     }
