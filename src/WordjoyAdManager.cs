@@ -144,11 +144,11 @@ public class WordjoyAdManager
             rate = topRate * (level - startLevel)/(endLevel - startLevel);
         }
 
-        System.Random word_rand = new System.Random();
+        System.Random random = new System.Random();
 
         // Next(1, 100) yields 1 to 99. With rate 0.25, false (show the ad) is returned when the
         // roll is 25 or less.
-        int result = word_rand.Next(1, 100);
+        int result = random.Next(1, 100);
 
 
         DebugConfig.DebugLog(result);
