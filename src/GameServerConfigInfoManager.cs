@@ -132,16 +132,14 @@ public class GameServerConfigInfoManager
         // Comma-separated ints, e.g. "10,20,30" gives {10, 20, 30}. An empty or non-numeric entry
         // makes int.Parse throw.
         string[] login_array = serverInfo.Login_ContiSignupReward.Split(',');
-        int[] times_array = Array.ConvertAll(login_array, s => int.Parse(s));
-        return times_array;
+        return Array.ConvertAll(login_array, s => int.Parse(s));
     }
 
     public int[] Get_AD_RewardCoin()
     {
 
         string[] array = serverInfo.AD_RewardCoin.Split(',');
-        int[] rewardCoin = Array.ConvertAll(array, s => int.Parse(s));
-        return rewardCoin;
+        return Array.ConvertAll(array, s => int.Parse(s));
     }
     public string[] Get_Promotion_1()
     {
@@ -171,8 +169,7 @@ public class GameServerConfigInfoManager
         // A parse failure is swallowed here, and the callback then waits for the server reply.
         try
         {
-            NetResponseModel<GameServerConfigInfoModel> temp = JsonUtility.FromJson<NetResponseModel<GameServerConfigInfoModel>>(jsonStr);
-            serverInfo = temp.data;
+            serverInfo = JsonUtility.FromJson<NetResponseModel<GameServerConfigInfoModel>>(jsonStr).data;
             successCallBack();
         }
         catch (Exception e)
@@ -194,9 +191,7 @@ public class GameServerConfigInfoManager
 
     private void responseSucess(string result)
     {
-        NetResponseModel<GameServerConfigInfoModel> temp = JsonUtility.FromJson<NetResponseModel<GameServerConfigInfoModel>>(result);
-
-        serverInfo = temp.data;
+        serverInfo = JsonUtility.FromJson<NetResponseModel<GameServerConfigInfoModel>>(result).data;
         // The raw reply is saved so the next cold start reads it before any request is made.
         AssetUtil.SaveTextToPersistent(LocalDataManager.ServerConfigPath, result);
 
