@@ -97,14 +97,13 @@ public class StarInfo
 	public static string StarDictionaryToString(string mark, Dictionary<string, int> data)
 	{
 		string cacheString = "[";
-		foreach (string _mark in data.Keys)
+		foreach (string _name in data.Keys)
 		{
 			if (cacheString.Length > 1)
 			{
 				cacheString += ";";
 			}
-			var _oneString = string.Format("[\"{0}\",{1},{2}]", mark, _mark, data[_mark]);
-			cacheString += _oneString;
+			cacheString += string.Format("[\"{0}\",{1},{2}]", mark, _name, data[_name]);
 		}
 		cacheString += "]";
 		return cacheString;
@@ -250,8 +249,7 @@ public class UserInfoManager {
 		string cacheString = string.Empty;
 		if (_catcheLevelStarInfo.Count > 0)
 		{
-			var _levelStarString = StarInfo.StarDictionaryToString(StarInfo.LEVEL, _catcheLevelStarInfo);
-			PlayerPrefs.SetString(CacheLevelPreKey, _levelStarString);
+			PlayerPrefs.SetString(CacheLevelPreKey, StarInfo.StarDictionaryToString(StarInfo.LEVEL, _catcheLevelStarInfo));
 		}
 		else
 		{
@@ -263,9 +261,9 @@ public class UserInfoManager {
 
 	private Dictionary<string, int> getCacheLevel(string cacheKey, out string keys)
 	{
-		var levelName = PlayerPrefs.GetString(cacheKey, string.Empty);
+		var cacheString = PlayerPrefs.GetString(cacheKey, string.Empty);
 
-		var levelStarInfo = StarInfo.StringToStarDictionary(levelName);
+		var levelStarInfo = StarInfo.StringToStarDictionary(cacheString);
 		if (levelStarInfo.Count <= 0)
 		{
 			PlayerPrefs.DeleteKey(cacheKey);
@@ -308,7 +306,7 @@ public class UserInfoManager {
 	{
 		// sync level
 		string keys = string.Empty;
-		var cacheLevelStarInfo = getCacheLevel(CacheLevelPreKey, out keys);
+		getCacheLevel(CacheLevelPreKey, out keys);
 		var cacheLevel = PlayerPrefs.GetString(CacheLevelPreKey, string.Empty);
 		if (!string.IsNullOrEmpty(cacheLevel))
 		{
@@ -372,8 +370,7 @@ public class UserInfoManager {
 	private void syncCoinSucess(int cacheCoin, string response)
 	{
 		NetResponseModel<UserInfo> result = JsonUtility.FromJson<NetResponseModel<UserInfo>>(response);
-		var userInfo1 = result.data;
-		userInfo.coin = userInfo1.coin;
+		userInfo.coin = result.data.coin;
 		var localCoin = PlayerPrefs.GetInt(CacheCoinPreKey, 0);
 		PlayerPrefs.SetInt(CacheCoinPreKey, localCoin - cacheCoin);
 		Global.eventDispatcher.dispatchEvent(new AppEvent<bool>("coinsChanged", result.data.coin > 0));
@@ -409,8 +406,7 @@ public class UserInfoManager {
 	{
 		if (_catcheDailyStarInfo.Count > 0)
 		{
-			var _dcStarString = StarInfo.StarDictionaryToString(StarInfo.DC, _catcheDailyStarInfo);
-			PlayerPrefs.SetString(CacheDailyPreKey, _dcStarString);
+			PlayerPrefs.SetString(CacheDailyPreKey, StarInfo.StarDictionaryToString(StarInfo.DC, _catcheDailyStarInfo));
 		}
 		else
 		{
@@ -422,7 +418,7 @@ public class UserInfoManager {
 	{
 		// sync daily level
 		string keys = string.Empty;
-		var cacheLevelStarInfo = getCacheLevel(CacheDailyPreKey, out keys);
+		getCacheLevel(CacheDailyPreKey, out keys);
 		var cacheLevel = PlayerPrefs.GetString(CacheDailyPreKey, string.Empty);
 		if (!string.IsNullOrEmpty(cacheLevel))
 		{
