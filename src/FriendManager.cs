@@ -80,8 +80,7 @@ public class FriendManager
             list.Add(item.id);
         }
         // The ids go as one JSON array string in the "fbids" field.
-        string s = JsonHelper.arrayToArrayJson<string>(list.ToArray());
-        form.AddField("fbids", s);
+        form.AddField("fbids", JsonHelper.arrayToArrayJson<string>(list.ToArray()));
         GameBase.Instance.request(URLConfig.GetUrl("/users/info"), form, infoSucess, infoFailed, true, "GET");
     }
 
