@@ -140,8 +140,7 @@ public class UnityFB
             {
                 // The raw JSON is handed on, not the parsed dictionary, so FriendManager parses it
                 // itself with JsonUtility.
-                string json = result.RawResult;
-                FriendManager.Instance.SetFBFriendsInfo(json);
+                FriendManager.Instance.SetFBFriendsInfo(result.RawResult);
             }
             if (callback != null)
                 callback();
