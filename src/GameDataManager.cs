@@ -29,16 +29,14 @@ public class GameDataManager
         string textConent = string.Empty;
         if (LocalDataManager.Instance.validEmbedWord)
         {
-            var text_asset = ResourceManager.Instance.LoadResource<TextAsset>("GameData/words", false);
-            textConent = text_asset.text;
+            textConent = ResourceManager.Instance.LoadResource<TextAsset>("GameData/words", false).text;
         }
         else
         {
             textConent = AssetUtil.ReadTextFromPersistent(LocalDataManager.WordsPath);
             if (string.IsNullOrEmpty(textConent))
             {
-                var text_asset = ResourceManager.Instance.LoadResource<TextAsset>("GameData/words", false);
-                textConent = text_asset.text;
+                textConent = ResourceManager.Instance.LoadResource<TextAsset>("GameData/words", false).text;
             }
         }
 
