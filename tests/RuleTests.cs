@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// Rules the jobs rest on, through the game's own classes.
+// Rules the game rests on, through its own classes.
 public class StarRuleTests
 {
     [Fact]
