@@ -34,11 +34,11 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
     {
         get
         {
-            int _width = Mathf.FloorToInt(Parent.rect.height);
-            int _height = Mathf.FloorToInt(Parent.rect.width);
-            if (_width % 2 != 0) { _width -= 1; }
+            int _height = Mathf.FloorToInt(Parent.rect.height);
+            int _width = Mathf.FloorToInt(Parent.rect.width);
             if (_height % 2 != 0) { _height -= 1; }
-            return new Vector2(_height, _width);
+            if (_width % 2 != 0) { _width -= 1; }
+            return new Vector2(_width, _height);
         }
     }
     bool canMove = false;
