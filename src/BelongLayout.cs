@@ -143,7 +143,7 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
         for (int i = 0; i < ShowCount; i++)
         {
             int _element = cen + (i - _halfCount);
-            int _elementDefab = Mathf.Abs(i - _halfCount);
+            int _elementDistance = Mathf.Abs(i - _halfCount);
             _pos = new Vector2(_cellDis * (i - _halfCount), 0);
             // Slots before the first or after the last child are skipped, so near either end fewer
             // than ShowCount pages show.
@@ -152,11 +152,11 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
             {
                 // Before the centre is reached the base is 100; after that it is the centre's own
                 // index. Pages further out therefore sit lower in the draw order.
-                _rectChildTrans[_element].SetSiblingIndex(_preTran.GetSiblingIndex() - _elementDefab);
+                _rectChildTrans[_element].SetSiblingIndex(_preTran.GetSiblingIndex() - _elementDistance);
             }
             else
             {
-                _rectChildTrans[_element].SetSiblingIndex(100 - _elementDefab);
+                _rectChildTrans[_element].SetSiblingIndex(100 - _elementDistance);
 
             }
             if (_element == cen)
@@ -170,7 +170,7 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
             {
                 _rectChildTrans[_element].GetComponent<CanvasRenderer>().SetColor(new UnityEngine.Color(120 / 255f, 120 / 255f, 120 / 255f, 0.5f));
             }
-            Vector2 _vec = new Vector2(1 - Pantograph * _elementDefab, 1 - Pantograph * _elementDefab);
+            Vector2 _vec = new Vector2(1 - Pantograph * _elementDistance, 1 - Pantograph * _elementDistance);
             _rectChildTrans[_element].localScale = _vec;
             _rectChildTrans[_element].anchoredPosition = _pos;
             _rectChildTrans[_element].gameObject.SetActive(true);
@@ -272,18 +272,18 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
         _showTrans.Find(a => a.Index == cen).IsCenter = true;
         for (int i = 0; i < _showTrans.Count; i++)
         {
-            int eleDefabs = Mathf.Abs(_showTrans[i].Index - cen);
+            int eleDistance = Mathf.Abs(_showTrans[i].Index - cen);
             // Pages beyond ShowCount / 2 shrink to nothing.
-            if (eleDefabs > _halfCount)
+            if (eleDistance > _halfCount)
             {
                 _showTrans[i].ToScale = Vector2.zero;
             }
             else
             {
-                _showTrans[i].ToScale = new Vector2(1 - Pantograph * eleDefabs, 1 - Pantograph * eleDefabs);
+                _showTrans[i].ToScale = new Vector2(1 - Pantograph * eleDistance, 1 - Pantograph * eleDistance);
             }
             _showTrans[i].ToPos = new Vector2(_cellDis * (_showTrans[i].Index - cen) ,0);
-            _showTrans[i].TranFrom.SetSiblingIndex(_preTran.GetSiblingIndex() - eleDefabs);
+            _showTrans[i].TranFrom.SetSiblingIndex(_preTran.GetSiblingIndex() - eleDistance);
             if (_showTrans[i].IsCenter)
             {
                 _selectGameobj = _showTrans[i].Game;
