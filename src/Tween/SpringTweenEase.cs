@@ -132,13 +132,13 @@ namespace Tween
             // stopped in the debugger), we only advance by 4 frames worth of
             // computation and will continue on the next frame. It's better to have it
             // running at faster speed than jumping to the end.
-            float aelapsedTime = elapsedTime;
-            if (aelapsedTime > MAX_DELTA_TIME_SEC)
+            float clampedElapsedTime = elapsedTime;
+            if (clampedElapsedTime > MAX_DELTA_TIME_SEC)
             {
-                aelapsedTime = MAX_DELTA_TIME_SEC;
+                clampedElapsedTime = MAX_DELTA_TIME_SEC;
             }
 
-            _timeAccumulator += aelapsedTime;
+            _timeAccumulator += clampedElapsedTime;
 
             // This is the Runge-Kutta integration algorithm.
             // http://en.wikipedia.org/wiki/Runge%E2%80%93Kutta_methods
