@@ -254,11 +254,11 @@ namespace Tween
         /// </summary>
         protected void CalcIsAtRest()
         {
-            float isNoVelocity = Mathf.Abs(_currentVelocity);
-            bool isSpeedWithinThreshold = isNoVelocity < _restSpeedThreshold;
+            float absVelocity = Mathf.Abs(_currentVelocity);
+            bool isSpeedWithinThreshold = absVelocity < _restSpeedThreshold;
 
-            float isNoDisplacement = Mathf.Abs(_targetValue - _currentPosition);
-            bool isDistWithinThreshold = (isNoDisplacement <= _displacementFromRestThreshold);
+            float absDisplacement = Mathf.Abs(_targetValue - _currentPosition);
+            bool isDistWithinThreshold = (absDisplacement <= _displacementFromRestThreshold);
 
             _isAtRest = isSpeedWithinThreshold && isDistWithinThreshold;
         }
