@@ -429,7 +429,7 @@ namespace Tween
         /// </summary>
         public static float frictionFromOrigamiValue(float oValue)
         {
-            return (float)(oValue - 8) * 3 + 25;
+            return (oValue - 8) * 3 + 25;
         }
     }
 }
