@@ -128,7 +128,7 @@ public class PanelHome : AnimateOutPanel
 	}
 
     /// <summary>
-    /// Refreshes the three badges. It also runs on "coinsChanged", so the free-star count follows
+    /// Refreshes the three badges. It also runs on "coinsChanged", so the free-coin count follows
     /// coin changes.
     /// </summary>
     public void SetGameDot(Event evt = null)
@@ -156,18 +156,18 @@ public class PanelHome : AnimateOutPanel
         // "+15", and 0 hides it. Without an id, it always shows the login-bind reward instead.
         if (!string.IsNullOrEmpty(UserInfoManager.Instance.userInfo.fbid))
         {
-            int freeStars = 0;
+            int freeCoins = 0;
             foreach (MsgInfo info in MsgInfoManager.Instance.msgInfos)
             {
                 if (info.type == "free")
                 {
-                    freeStars += info.coin;
+                    freeCoins += info.coin;
                 }
             }
-            if (freeStars>0)
+            if (freeCoins>0)
             {
                 fbDot.gameObject.SetActive(true);
-                fbDot.GetComponentInChildren<Text>().text ="+"+ freeStars;
+                fbDot.GetComponentInChildren<Text>().text ="+"+ freeCoins;
             }
             else
             {
