@@ -5,13 +5,13 @@ public class ToggleClickAudio : MonoBehaviour
 {
     public AudioClip clip;
 
-    Toggle currButton;
+    Toggle currToggle;
 
     void Start()
     {
-        currButton = gameObject.GetComponent<Toggle>();
+        currToggle = gameObject.GetComponent<Toggle>();
         // Fires on every value change, so turning on and turning off both click.
-        currButton.onValueChanged.AddListener(OnClick);
+        currToggle.onValueChanged.AddListener(OnClick);
     }
 
     public void OnClick(bool click)
@@ -22,9 +22,9 @@ public class ToggleClickAudio : MonoBehaviour
     void OnDestroy()
     {
         // The null check covers destruction before Start ran.
-        if (currButton != null)
+        if (currToggle != null)
         {
-            currButton.onValueChanged.RemoveListener(OnClick);
+            currToggle.onValueChanged.RemoveListener(OnClick);
         }
     }
 }
