@@ -19,8 +19,8 @@ public class SliderContext : MonoBehaviour {
         tweenValue.Play();
         context.text = targetValue + "/" + slider.maxValue;
     }
-    private void AddSliderValue(float targetValue) {
-        slider.value = targetValue;
+    private void AddSliderValue(float value) {
+        slider.value = value;
     }
     public void SetScore(float start, float end) {
         slider.minValue = start;
