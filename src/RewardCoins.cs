@@ -43,9 +43,9 @@ public class RewardCoins : MonoBehaviour {
     }
 
     private void Show() {
-        foreach(TweenAnimation tween in tween) {
-            if (tween.group == "Show") {
-                tween.Play();
+        foreach(TweenAnimation anim in tween) {
+            if (anim.group == "Show") {
+                anim.Play();
             }
         }
 
@@ -59,15 +59,15 @@ public class RewardCoins : MonoBehaviour {
             UserInfoManager.Instance.alterCoin(addCoins);
             target.gameObject.SetActive(true);
             target.SetAsLastSibling();
-            foreach (TweenAnimation tween in tween) {
-                if (tween is TweenMove) {
+            foreach (TweenAnimation anim in tween) {
+                if (anim is TweenMove) {
                     // Moving tweens are reparented under target and restart from their current
                     // local position so the coins fly from where they appear.
-                    tween.transform.SetParent(target);
-                    tween.transform.SetAsLastSibling();
-                    (tween as TweenMove).startPos = tween.transform.localPosition;
+                    anim.transform.SetParent(target);
+                    anim.transform.SetAsLastSibling();
+                    (anim as TweenMove).startPos = anim.transform.localPosition;
                 }
-                tween.Play();
+                anim.Play();
             }
             // Cleanup is attached to the last tween found, assuming it finishes last.
             tween[tween.Length - 1].info.AddOnFinishededCallback(info => OnFinish(info));
