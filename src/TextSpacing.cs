@@ -32,17 +32,17 @@ public class TextSpacing : BaseMeshEffect
         List<UIVertex> verts = new List<UIVertex>();
         vh.GetUIVertexStream(verts);
         int count = vh.currentIndexCount;
-        string[] temp = text.text.Split('\n');
-        Line[] lines = new Line[temp.Length];
+        string[] lineTexts = text.text.Split('\n');
+        Line[] lines = new Line[lineTexts.Length];
         // Every line but the last counts one extra character for its newline.
         for (int i = 0; i < lines.Length; i++)
         {
             if (i == 0)
-                lines[i] = new Line(0, temp[i].Length + 1);
+                lines[i] = new Line(0, lineTexts[i].Length + 1);
             else if (i > 0 && i < lines.Length - 1)
-                lines[i] = new Line(lines[i - 1].EndVertexIndex + 1, temp[i].Length + 1);
+                lines[i] = new Line(lines[i - 1].EndVertexIndex + 1, lineTexts[i].Length + 1);
             else
-                lines[i] = new Line(lines[i - 1].EndVertexIndex + 1, temp[i].Length);
+                lines[i] = new Line(lines[i - 1].EndVertexIndex + 1, lineTexts[i].Length);
         }
         for (int j = 0; j < lines.Length; j++)
         {
