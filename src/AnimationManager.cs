@@ -211,9 +211,7 @@ public class AnimationManager : MonoBehaviour
     {
         GameObject go = ResourceManager.Instance.GetObject("Effect/CoinChange");
         go.transform.SetParent(coinTarget, false);
-        CoinChange cc = go.GetComponent<CoinChange>();
-
-        cc.Play();
+        go.GetComponent<CoinChange>().Play();
     }
 
 
