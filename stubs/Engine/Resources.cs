@@ -62,8 +62,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The placeholders: blank objects that answer whatever the code asks of them (see
-    /// design.md "Prefabs, scenes and art"). Array lengths come from Resources/ViewData.json.</summary>
+    /// <summary>The placeholders: blank objects that answer whatever the code asks of them. Array
+    /// lengths come from Resources/ViewData.json.</summary>
     static class Blanks
     {
         static Dictionary<string, JToken> viewData;
