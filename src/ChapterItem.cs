@@ -79,12 +79,12 @@ public class ChapterItem : MonoBehaviour {
     /// </summary>
     private void CloseOther()
     {
-        ChapterItem[] tween_member = transform.parent.GetComponentsInChildren<ChapterItem>();
-        for (int i = 0; i < tween_member.Length; i++)
+        ChapterItem[] chapterItems = transform.parent.GetComponentsInChildren<ChapterItem>();
+        for (int i = 0; i < chapterItems.Length; i++)
         {
-           if(tween_member[i].chapter.isOpen)
+           if(chapterItems[i].chapter.isOpen)
             {
-                tween_member[i].OnListClick();
+                chapterItems[i].OnListClick();
             }
         }
 
@@ -121,11 +121,11 @@ public class ChapterItem : MonoBehaviour {
         // Refilling may rebind rows to other chapters, so the row to open is looked up again by
         // chapterid rather than using this instance.
         PanelLevel.Instance.scrollRect.RefillCells(index);
-        ChapterItem[] tween_member = PanelLevel.Instance.scrollRect.GetComponentsInChildren<ChapterItem>();
-        for (int i = 0; i < tween_member.Length; i++)
+        ChapterItem[] chapterItems = PanelLevel.Instance.scrollRect.GetComponentsInChildren<ChapterItem>();
+        for (int i = 0; i < chapterItems.Length; i++)
         {
-            if (tween_member[i].chapter.chapterid == model.chapters[index].chapterid) {
-                tween_member[i].OnItemClick();
+            if (chapterItems[i].chapter.chapterid == model.chapters[index].chapterid) {
+                chapterItems[i].OnItemClick();
             }
         }
     }
@@ -196,10 +196,10 @@ public class ChapterItem : MonoBehaviour {
 
         // Old level items are destroyed before new ones are spawned, so reopening does not
         // duplicate them.
-        LevelItem[] tween_member = transform.GetComponentsInChildren<LevelItem>();
-        for (int i = 0; i < tween_member.Length; i++)
+        LevelItem[] levelItems = transform.GetComponentsInChildren<LevelItem>();
+        for (int i = 0; i < levelItems.Length; i++)
         {
-            Destroy(tween_member[i].gameObject);
+            Destroy(levelItems[i].gameObject);
         }
 
         for (int i = 0; i < chapter.levels.Length; i++)
@@ -214,11 +214,11 @@ public class ChapterItem : MonoBehaviour {
 
     public void DestoryLevelItem()
     {
-        LevelItem[] tween_member = transform.GetComponentsInChildren<LevelItem>();
-        for (int i = 0; i < tween_member.Length; i++)
+        LevelItem[] levelItems = transform.GetComponentsInChildren<LevelItem>();
+        for (int i = 0; i < levelItems.Length; i++)
         {
             // The 0.2 s delay lets the collapse tween play before the items disappear.
-            Destroy(tween_member[i].gameObject, 0.2f);
+            Destroy(levelItems[i].gameObject, 0.2f);
         }
     }
 

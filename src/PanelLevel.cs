@@ -45,12 +45,12 @@ public class PanelLevel : AnimateInOutPanel
         ChapterModel chap = GameDataManager.Instance.GetChapterById(levelmodel.chapter_id);
         int index = System.Array.IndexOf(GameDataManager.Instance.wordJoyDataModel.chapters, chap);
         scrollRect.RefillCells(index);
-        ChapterItem[] tween_member = scrollRect.GetComponentsInChildren<ChapterItem>();
-        for (int i = 0; i < tween_member.Length; i++)
+        ChapterItem[] chapterItems = scrollRect.GetComponentsInChildren<ChapterItem>();
+        for (int i = 0; i < chapterItems.Length; i++)
         {
-            if (tween_member[i].chapter.chapterid == model.chapters[index].chapterid)
+            if (chapterItems[i].chapter.chapterid == model.chapters[index].chapterid)
             {
-                tween_member[i].OnItemClick();
+                chapterItems[i].OnItemClick();
             }
         }
         base.OnEnter(context);
