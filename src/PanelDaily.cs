@@ -66,8 +66,8 @@ public class PanelDaily : AnimateInOutPanel
 
         Setup(DailyChallengeManager.Instance.now);
         base.OnEnter(context);
-        DailyContext pad_pdContext = context as DailyContext;
-        if (pad_pdContext.isFinish)
+        DailyContext dailyContext = context as DailyContext;
+        if (dailyContext.isFinish)
         {
             for (int i = 0; i < this.tween.Length; i++)
             {
@@ -100,9 +100,9 @@ public class PanelDaily : AnimateInOutPanel
         buttonPlay.transform.SetParent(transform, false);
 
         base.OnExit(context);
-        DailyContext pad_pdContext = context as DailyContext;
+        DailyContext dailyContext = context as DailyContext;
 
-        if (pad_pdContext.isFinish)
+        if (dailyContext.isFinish)
         {
             for (int i = 0; i < this.tween.Length; i++)
             {

@@ -23,7 +23,7 @@ public class PanelDailyReward : AnimateInOutPanel
 
     int currTimes;
     int currCoins;
-    DailyRewardItem currRewardItems;
+    DailyRewardItem currRewardItem;
 
     protected override void Initialize()
     {
@@ -40,7 +40,7 @@ public class PanelDailyReward : AnimateInOutPanel
     IEnumerator FinishReward()
     {
         AnimationManager.Instance.ShowPanelMask(1f);
-        AnimationManager.Instance.PlayAddCoin(currRewardItems.transform, 3, 0, true);
+        AnimationManager.Instance.PlayAddCoin(currRewardItem.transform, 3, 0, true);
         UserInfoManager.Instance.alterCoin(currCoins);
         yield return new WaitForSeconds(1f);
         PanelManager.Instance.PopPanel();
@@ -50,7 +50,7 @@ public class PanelDailyReward : AnimateInOutPanel
     public override void OnEnter(BaseContext context)
     {
         base.OnEnter(context);
-        int[] precent = GameServerConfigInfoManager.Instance.Get_Login_ContiSignupReward();
+        int[] rewards = GameServerConfigInfoManager.Instance.Get_Login_ContiSignupReward();
 
         // alive_days counts from 1, so day 1 maps to slot 0; values below 1 are clamped to slot 0.
         currTimes = UserInfoManager.Instance.userInfo.alive_days - 1;
@@ -58,9 +58,9 @@ public class PanelDailyReward : AnimateInOutPanel
             currTimes = 0;
         // From the eighth day on, every login pays the last configured amount.
         if (currTimes < 7)
-            currCoins = precent[currTimes];
+            currCoins = rewards[currTimes];
         else
-            currCoins = precent[precent.Length - 1];
+            currCoins = rewards[rewards.Length - 1];
         for (int i = 0; i < rewardItems.Length; i++)
         {
             // Items show the current week of days: currTimes 9 gives 9 / 7 * 7 = 7, so items show
@@ -69,7 +69,7 @@ public class PanelDailyReward : AnimateInOutPanel
             if (index == currTimes + 1)
             {
                 rewardItems[i].SetData(index, spriteCoins, OnClickYes);
-                currRewardItems = rewardItems[i];
+                currRewardItem = rewardItems[i];
             }
             else
             {
