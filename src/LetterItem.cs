@@ -90,11 +90,11 @@ public class LetterItem : MonoBehaviour {
     /// <summary>
     /// set butter state
     /// </summary>
-    /// <param name="isBuffer"></param>
-    public void SetButter(bool isBuffer = true) {
+    /// <param name="hasButter"></param>
+    public void SetButter(bool hasButter = true) {
         // Passing false also hides the butterfly, so this both sets and clears the state.
-        isButter = isBuffer;
-        imageButter.gameObject.SetActive(isBuffer);
+        isButter = hasButter;
+        imageButter.gameObject.SetActive(hasButter);
     }
 
     /// <summary>
