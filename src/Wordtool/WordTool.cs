@@ -68,7 +68,7 @@ public class WordTool
                 break;
             }
         }
-        saveAsFile2 (ChapList);
+        saveDistributionFile (ChapList);
     }
 
 
@@ -90,8 +90,8 @@ public class WordTool
     public void takeAndFill(int count, int _curFillLen, List<int> _levels)
     {
         int curLen = _curFillLen;
-        bool isContinue = false;
-        while (!isContinue)
+        bool isDone = false;
+        while (!isDone)
         {
             while (count > 0)
             {
@@ -116,7 +116,7 @@ public class WordTool
             }
             if (finishAssign () || count <= 0)
             {
-                isContinue = true;
+                isDone = true;
             }
 
         }
@@ -213,7 +213,7 @@ public class WordTool
         AssetUtil.SaveTextToPersistent("assets/wordlayout.txt", content);
     }
 
-    public void saveAsFile2(List<List<int>> ll)
+    public void saveDistributionFile(List<List<int>> ll)
     {
         string content = string.Empty;
         for (int i = 0; i < ll.Count; i++)
