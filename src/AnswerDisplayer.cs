@@ -56,9 +56,9 @@ public class AnswerDisplayer : MonoBehaviour
         {
             // Gaps are 0.12 cell between letters and 0.36 cell between columns. For 10 letters in
             // 2 columns: 10 + 8*0.12 + 0.36 = 11.32 cells.
-            float numCell = allAnswerLength + (allAnswerLength - numCol) * 0.12f + (numCol - 1) * 0.36f;
+            float numCell = allAnswerLength + (allAnswerLength - numCol) * LayoutConst.CELL_GAP_COEF + (numCol - 1) * LayoutConst.COL_GAP_COEF;
             cellSize = layoutRect.rect.width / numCell;
-            float cellSizeH = layoutRect.rect.height / (numRow + (numRow + 1) * 0.12f);
+            float cellSizeH = layoutRect.rect.height / (numRow + (numRow + 1) * LayoutConst.CELL_GAP_COEF);
             if (cellSizeH < cellSize)
             {
                 cellSize = cellSizeH;
@@ -70,8 +70,8 @@ public class AnswerDisplayer : MonoBehaviour
         {
             // A single column fits by height, with 0.12 gaps and 0.8 cell of margin. If the widest
             // word is too wide, width wins and hasLongLine switches vertical spacing.
-            cellSize = layoutRect.rect.height / (numRow + (numRow - 1) * 0.12f + 0.8f);
-            float cellSizeH = layoutRect.rect.width / (allAnswerLength + (allAnswerLength - 1) * 0.12f);
+            cellSize = layoutRect.rect.height / (numRow + (numRow - 1) * LayoutConst.CELL_GAP_COEF + 0.8f);
+            float cellSizeH = layoutRect.rect.width / (allAnswerLength + (allAnswerLength - 1) * LayoutConst.CELL_GAP_COEF);
             hasLongLine = false;
             if (cellSizeH < cellSize)
             {
@@ -100,7 +100,7 @@ public class AnswerDisplayer : MonoBehaviour
             for (int i = 1; i < numCol; i++)
             {
                 // Each column starts after the previous column's last frame, with a 0.36 cell gap.
-                firstWordsPos[i] = firstWordsPos[i - 1] + frames[(numRow * i) - 1].lineWidth + cellSize * 0.36f;
+                firstWordsPos[i] = firstWordsPos[i - 1] + frames[(numRow * i) - 1].lineWidth + cellSize * LayoutConst.COL_GAP_COEF;
             }
             for (int i = 0; i < frames.Count; i++)
             {
@@ -126,7 +126,7 @@ public class AnswerDisplayer : MonoBehaviour
                 }
                 else
                 {
-                    yPos = 0.4f * cellSize + (cellSize + cellSize * 0.12f) * (numRow - i - 1);
+                    yPos = 0.4f * cellSize + (cellSize + cellSize * LayoutConst.CELL_GAP_COEF) * (numRow - i - 1);
                 }
                 frames[i].transform.localPosition = new Vector2(xPos, yPos);
             }

@@ -97,9 +97,9 @@ public class WordFrame : MonoBehaviour
         RectTransform frameTrans = GetComponent<RectTransform>();
         // Width is n cells plus n-1 gaps of 12% of a cell. Example: 4 letters at 100 give 400 + 36
         // = 436.
-        lineWidth = letterNumPerFrame * cellSize + (letterNumPerFrame - 1) * cellSize * 0.12f;
+        lineWidth = letterNumPerFrame * cellSize + (letterNumPerFrame - 1) * cellSize * LayoutConst.CELL_GAP_COEF;
         frameTrans.sizeDelta = new Vector2(lineWidth, cellSize);
-        float spacingX = cellSize * 0.12f;
+        float spacingX = cellSize * LayoutConst.CELL_GAP_COEF;
         // 设置每个字母的大小位置
         for (int i = 0; i < letterNumPerFrame; i++)
         {
