@@ -71,12 +71,12 @@ public class AnswerDisplayer : MonoBehaviour
             // A single column fits by height, with 0.12 gaps and 0.8 cell of margin. If the widest
             // word is too wide, width wins and hasLongLine switches vertical spacing.
             cellSize = layoutRect.rect.height / (numRow + (numRow - 1) * LayoutConst.CELL_GAP_COEF + 0.8f);
-            float cellSizeH = layoutRect.rect.width / (allAnswerLength + (allAnswerLength - 1) * LayoutConst.CELL_GAP_COEF);
+            float cellSizeW = layoutRect.rect.width / (allAnswerLength + (allAnswerLength - 1) * LayoutConst.CELL_GAP_COEF);
             hasLongLine = false;
-            if (cellSizeH < cellSize)
+            if (cellSizeW < cellSize)
             {
                 hasLongLine = true;
-                cellSize = cellSizeH;
+                cellSize = cellSizeW;
             }
         }
 
