@@ -334,25 +334,25 @@ public class DailyLevelController : LevelController
             // Width in cells: letters, plus 0.12 cell gaps between letters in a row, plus 0.36
             // cell gaps between columns. E.g. maxLength 10 and numCol 2 give 10 + 0.96 + 0.36 =
             // 11.32 cells.
-            float tempNum = maxLength + (maxLength - numCol) * LayoutConst.CELL_GAP_COEF + (numCol - 1) * LayoutConst.COL_GAP_COEF;
-            cellSize = layoutRect.rect.width / tempNum;
-            float tempF = layoutRect.rect.height / (numRow + (numRow + 1) * LayoutConst.CELL_GAP_COEF);
-            if(tempF < cellSize){
-                cellSize = tempF;
+            float boardW = maxLength + (maxLength - numCol) * LayoutConst.CELL_GAP_COEF + (numCol - 1) * LayoutConst.COL_GAP_COEF;
+            cellSize = layoutRect.rect.width / boardW;
+            float boardH = layoutRect.rect.height / (numRow + (numRow + 1) * LayoutConst.CELL_GAP_COEF);
+            if(boardH < cellSize){
+                cellSize = boardH;
             }
             // Cells are capped at 100 units so a sparse board does not grow huge letters.
             if(cellSize > LayoutConst.MAX_CELLSIZE){
                 cellSize = LayoutConst.MAX_CELLSIZE;
             }
-			startFirstColX = (layoutRect.rect.width - cellSize*tempNum) / 2;
+			startFirstColX = (layoutRect.rect.width - cellSize*boardW) / 2;
        	}else{
             // Single-column layout fits height first and shrinks to fit width only when the
             // longest row overflows, setting hasLongLine.
             cellSize = layoutRect.rect.height / (numRow + (numRow - 1) * LayoutConst.CELL_GAP_COEF + 0.8f);
-            float tempF = layoutRect.rect.width / (maxLength + (maxLength - 1) * LayoutConst.CELL_GAP_COEF);
-            if(tempF < cellSize){
+            float boardW = layoutRect.rect.width / (maxLength + (maxLength - 1) * LayoutConst.CELL_GAP_COEF);
+            if(boardW < cellSize){
                 hasLongLine = true;
-                cellSize = tempF;
+                cellSize = boardW;
             }
             if(cellSize > LayoutConst.MAX_CELLSIZE){
                 cellSize = LayoutConst.MAX_CELLSIZE;
