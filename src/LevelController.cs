@@ -421,7 +421,7 @@ public class LevelController : MonoBehaviour
             cellSize = layoutRect.rect.width / boardW;
             // Height counts numRow cells plus numRow + 1 gaps; the smaller of the width and height
             // fits wins.
-            float boardH = (float)layoutRect.rect.height / (numRow + (numRow + 1) * LayoutConst.CELL_GAP_COEF);
+            float boardH = layoutRect.rect.height / (numRow + (numRow + 1) * LayoutConst.CELL_GAP_COEF);
             //choose min
             if (boardH < cellSize)
             {
@@ -439,8 +439,8 @@ public class LevelController : MonoBehaviour
         {
             // The 0.8 adds spare height in one-column layouts; if the longest word does not fit
             // the width, the cell shrinks and hasLongLine is set.
-            cellSize = (float)layoutRect.rect.height / (numRow + (numRow - 1) * LayoutConst.CELL_GAP_COEF + 0.8f);
-            float boardW = (float)layoutRect.rect.width / (maxLen + (maxLen - 1) * LayoutConst.CELL_GAP_COEF);
+            cellSize = layoutRect.rect.height / (numRow + (numRow - 1) * LayoutConst.CELL_GAP_COEF + 0.8f);
+            float boardW = layoutRect.rect.width / (maxLen + (maxLen - 1) * LayoutConst.CELL_GAP_COEF);
             if (boardW < cellSize)
             {
                 hasLongLine = true;
