@@ -616,18 +616,18 @@ public class LevelController : MonoBehaviour
                     frame.transform.SetParent(layoutRect, false);
                     frame.InitFrame(layOutArr[i][j], 1f);
                     //area star data
-                    int[] colors;
+                    int[] starIndexes;
                     // Star and butterfly data use the flat index i*numCol + j, so they depend on
                     // the layout order from GetLayoutArray.
-                    if (CurrLevelData.IsStar(i * numCol + j, out colors))
+                    if (CurrLevelData.IsStar(i * numCol + j, out starIndexes))
                     {
-                        frame.InitStart(colors);
+                        frame.InitStart(starIndexes);
                     }
                     //area butter data
-                    int flag = CurrLevelData.IsButter(i * numCol + j);
-                    if (flag != -1)
+                    int butterIndex = CurrLevelData.IsButter(i * numCol + j);
+                    if (butterIndex != -1)
                     {
-                        frame.InitButter(flag);
+                        frame.InitButter(butterIndex);
                     }
                     //add on 19 Apr 2017 
                     hintWord[layOutArr[i][j]] = 0;
