@@ -26,29 +26,25 @@ public class PPSendDataHelper
 	public static string createJoinData(string uid)
 	{
 		var jsonData = new PPJoinData (uid, PPSendDataHelper.PVEEvent_Join);
-		string jsonString = JsonUtility.ToJson (jsonData);
-		return jsonString;
+		return JsonUtility.ToJson (jsonData);
 	}
 
 	public static string createReconnectData(string uid, string gamePhase, string roomId = null)
 	{
 		var jsonData = new PPReconnectData (uid,gamePhase,roomId);
-		string jsonString = JsonUtility.ToJson (jsonData);
-		return jsonString;
+		return JsonUtility.ToJson (jsonData);
 	}
 
 	public static string createRoundOkData(string uid)
 	{
 		var jsonData = new RoundOkNotifyInfo(uid,PPSendDataHelper.PVEEvent_RoundOk);
-		string jsonString = JsonUtility.ToJson (jsonData);
-		return jsonString;
+		return JsonUtility.ToJson (jsonData);
 	}
 
 	public static string createTempAnswer(string uid, string selectSeq)
 	{
 		var jsonData = new TempAnswer (uid,selectSeq);
-		string jsonString = JsonUtility.ToJson (jsonData);
-		return jsonString;
+		return JsonUtility.ToJson (jsonData);
 	}
 
 	/// <summary>
@@ -57,23 +53,20 @@ public class PPSendDataHelper
 	public static string createStrategy(string uid,int tip =0 , int shuffle =0)
 	{
 		var jsonData = new Strategy (uid,tip,shuffle);
-		string jsonString = JsonUtility.ToJson (jsonData);
-		return jsonString;
+		return JsonUtility.ToJson (jsonData);
 	}
 
 	public static string createCheckRoomInfo(string uid)
 	{
 		var jsonData = new CheckRoomInfo (uid);
-		string jsonString = JsonUtility.ToJson (jsonData);
-		return jsonString;
+		return JsonUtility.ToJson (jsonData);
 	}
 
 	public static string createQuit(string uid)
 	{
 		// Quit reuses PPJoinData with ppevent "quit", which has no constant above.
 		var jsonData = new PPJoinData (uid, "quit");
-		string jsonString = JsonUtility.ToJson (jsonData);
-		return jsonString;
+		return JsonUtility.ToJson (jsonData);
 	}
 
 	public static string HeartBeatStr;
