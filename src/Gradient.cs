@@ -21,8 +21,7 @@ public class Gradient : BaseMeshEffect {
 
         List<UIVertex> vertexList = new List<UIVertex>();
         vh.GetUIVertexStream(vertexList);
-        int nCount = vertexList.Count;
-        ApplyGradient(vertexList, 0, nCount);
+        ApplyGradient(vertexList, 0, vertexList.Count);
         vh.Clear();
         vh.AddUIVertexTriangleStream(vertexList);
     }

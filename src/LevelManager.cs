@@ -438,8 +438,7 @@ public class NormalLevelController : LevelController
             return false;
         }
         // Coins are charged first; the letter is revealed only if alterCoin succeeds.
-        int temp = -GameServerConfigInfoManager.Instance.serverInfo.tipCost;
-        if (UserInfoManager.Instance.alterCoin(temp))
+        if (UserInfoManager.Instance.alterCoin(-GameServerConfigInfoManager.Instance.serverInfo.tipCost))
         {
             for (int i = 0; i < numRow; i++)
             {

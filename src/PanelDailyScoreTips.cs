@@ -45,8 +45,7 @@ public class PanelDailyScoreTips : AnimateInOutPanel
 		// "AnswerDisplay" in the scene.
 		transform.SetParent(GameObject.Find("AnswerDisplay").transform, false);
 		transform.localPosition = Vector3.zero;
-        int index = (context as DailyScoreTipsContext).levelIndex;
-        SetData(index);
+        SetData((context as DailyScoreTipsContext).levelIndex);
 
 		LineDrawer.instance.SetActive (true);
     }

@@ -167,9 +167,7 @@ public class PanelPvp : AnimateInOutPanel
     {
         // roundOk must be below the number of words, or the indexing throws.
         WordModel model = roomData.data.getWords()[roundOk];
-        LevelData data = LevelHelper.ConvertToLevelData(model);
-
-        return data;
+        return LevelHelper.ConvertToLevelData(model);
     }
 
     public IEnumerator InitLevel()
