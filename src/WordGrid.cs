@@ -22,7 +22,7 @@ public class WordGrid : MonoBehaviour
         letterCount = letters.Length;
         // The ring grows and letters shrink as the count rises. Example: 5 letters give a size of
         // 200 × 0.9 = 180 and a radius of 160 × 1.08 = 172.8.
-        var scale = LETTER_SIZE * Mathf.Abs(1f - (letterCount - 3) * 0.05f);
+        var letterSize = LETTER_SIZE * Mathf.Abs(1f - (letterCount - 3) * 0.05f);
         var letterR = RADIUS * Mathf.Abs(1f + (letterCount - 3) * 0.04f);
         float stepAngle = 360f / letterCount;
         // The first letter sits at the top of the ring, and the rest follow counter-clockwise.
@@ -43,7 +43,7 @@ public class WordGrid : MonoBehaviour
 
 
             LetterPointItem letterItem = item.GetComponent<LetterPointItem>();
-            letterItem.SetData(letters[i], letterPos, (i + 1) * 0.05f, scale);
+            letterItem.SetData(letters[i], letterPos, (i + 1) * 0.05f, letterSize);
             this.letterItem.Add(letterItem);
             curAngle += stepAngle;
         }
