@@ -421,7 +421,7 @@ public class LevelController : MonoBehaviour
             cellSize = layoutRect.rect.width / boardW;
             // Height counts numRow cells plus numRow + 1 gaps; the smaller of the width and height
             // fits wins.
-            float boardH = (float)layoutRect.rect.height / (numRow + (numRow + 1) * LayoutConst.CELL_GAP_COEF);
+            float boardH = layoutRect.rect.height / (numRow + (numRow + 1) * LayoutConst.CELL_GAP_COEF);
             //choose min
             if (boardH < cellSize)
             {
@@ -439,8 +439,8 @@ public class LevelController : MonoBehaviour
         {
             // The 0.8 adds spare height in one-column layouts; if the longest word does not fit
             // the width, the cell shrinks and hasLongLine is set.
-            cellSize = (float)layoutRect.rect.height / (numRow + (numRow - 1) * LayoutConst.CELL_GAP_COEF + 0.8f);
-            float boardW = (float)layoutRect.rect.width / (maxLen + (maxLen - 1) * LayoutConst.CELL_GAP_COEF);
+            cellSize = layoutRect.rect.height / (numRow + (numRow - 1) * LayoutConst.CELL_GAP_COEF + 0.8f);
+            float boardW = layoutRect.rect.width / (maxLen + (maxLen - 1) * LayoutConst.CELL_GAP_COEF);
             if (boardW < cellSize)
             {
                 hasLongLine = true;
@@ -616,18 +616,18 @@ public class LevelController : MonoBehaviour
                     frame.transform.SetParent(layoutRect, false);
                     frame.InitFrame(layOutArr[i][j], 1f);
                     //area star data
-                    int[] colors;
+                    int[] starIndexes;
                     // Star and butterfly data use the flat index i*numCol + j, so they depend on
                     // the layout order from GetLayoutArray.
-                    if (CurrLevelData.IsStar(i * numCol + j, out colors))
+                    if (CurrLevelData.IsStar(i * numCol + j, out starIndexes))
                     {
-                        frame.InitStart(colors);
+                        frame.InitStart(starIndexes);
                     }
                     //area butter data
-                    int flag = CurrLevelData.IsButter(i * numCol + j);
-                    if (flag != -1)
+                    int butterIndex = CurrLevelData.IsButter(i * numCol + j);
+                    if (butterIndex != -1)
                     {
-                        frame.InitButter(flag);
+                        frame.InitButter(butterIndex);
                     }
                     //add on 19 Apr 2017 
                     hintWord[layOutArr[i][j]] = 0;
