@@ -162,8 +162,7 @@ public class GameServerConfigInfoManager
         if (string.IsNullOrEmpty(jsonStr))
         {
             // When there is no persistent copy, the file bundled with the app is used.
-            TextAsset txt = ResourceManager.Instance.LoadResource<TextAsset>("GameData/serverConfig", false);
-            jsonStr = txt.text;
+            jsonStr = ResourceManager.Instance.LoadResource<TextAsset>("GameData/serverConfig", false).text;
         }
 
         // A parse failure is swallowed here, and the callback then waits for the server reply.
