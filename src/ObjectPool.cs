@@ -29,8 +29,7 @@ public class ObjectPool<T> where T : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = GameObject.Instantiate(prefab);
-			item = gameObject.GetComponent<T>();
+			item = GameObject.Instantiate(prefab).GetComponent<T>();
 			item.transform.SetParent(parent, false);
 		}
 
