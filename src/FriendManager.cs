@@ -84,9 +84,9 @@ public class FriendManager
         GameBase.Instance.request(URLConfig.GetUrl("/users/info"), form, infoSucess, infoFailed, true, "GET");
     }
 
-    private void infoSucess(string obj)
+    private void infoSucess(string response)
     {
-        friendsInfo = JsonUtility.FromJson<NetResponseModel<UserInfo[]>>(obj);
+        friendsInfo = JsonUtility.FromJson<NetResponseModel<UserInfo[]>>(response);
         // Every friend is compared against every returned user. A match copies uid, and an
         // unmatched friend keeps whatever uid it already had.
         for (int i = 0; i < fbFriends.data.Length; i++)
@@ -106,7 +106,7 @@ public class FriendManager
         }
     }
 
-    private void infoFailed(string obj)
+    private void infoFailed(string error)
     {
         DebugConfig.DebugLog("err");
     }
