@@ -296,9 +296,9 @@ public class UserInfoManager {
 		}
 
 		var dcStarInfo = getCacheLevel(CacheDailyPreKey, out keys);
-		foreach (var item1 in dcStarInfo.Keys) {
-			userInfo.setStar(StarInfo.DC, item1, dcStarInfo[item1]);
-			_catcheDailyStarInfo[item1] = dcStarInfo[item1];
+		foreach (var date in dcStarInfo.Keys) {
+			userInfo.setStar(StarInfo.DC, date, dcStarInfo[date]);
+			_catcheDailyStarInfo[date] = dcStarInfo[date];
 		}
 	}
 
