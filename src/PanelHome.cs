@@ -775,22 +775,22 @@ public class PanelHome : AnimateOutPanel
     /// True makes the buttons visible and false hides them. The shop button is scaled to zero
     /// rather than deactivated.
     /// </summary>
-    public void HideButtons(bool isHide)
+    public void HideButtons(bool isShow)
     {
         switch (LevelManager.Instance.gameType)
         {
             case GameType.Normal:
                 // In daily mode the parent is toggled, matching what SwitchGameType activates.
-                levelButton.gameObject.SetActive(isHide);
+                levelButton.gameObject.SetActive(isShow);
                 break;
             case GameType.Daily:
-                dailyLevelButton.transform.parent.gameObject.SetActive(isHide);
+                dailyLevelButton.transform.parent.gameObject.SetActive(isShow);
                 break;
             case GameType.Pvp:
                 break;
         }
         
-        if (isHide)
+        if (isShow)
         {
             shopButton.transform.localScale =Vector3.one;
             OnCoinsChanged();
