@@ -170,8 +170,7 @@ public class BelongLayoutGroup : MonoBehaviour , IDragHandler , IEndDragHandler
             {
                 _rectChildTrans[_element].GetComponent<CanvasRenderer>().SetColor(new UnityEngine.Color(120 / 255f, 120 / 255f, 120 / 255f, 0.5f));
             }
-            Vector2 _vec = new Vector2(1 - Pantograph * _elementDistance, 1 - Pantograph * _elementDistance);
-            _rectChildTrans[_element].localScale = _vec;
+            _rectChildTrans[_element].localScale = new Vector2(1 - Pantograph * _elementDistance, 1 - Pantograph * _elementDistance);
             _rectChildTrans[_element].anchoredPosition = _pos;
             _rectChildTrans[_element].gameObject.SetActive(true);
         }
