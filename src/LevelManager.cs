@@ -393,16 +393,16 @@ public class NormalLevelController : LevelController
         }
         // Progress is saved before the one-second wait, so it is kept even if the panel never
         // appears.
-        var index = UserInfoManager.Instance.alterLevel(CurrLevelData.index.ToString(), stars);
+        var newStars = UserInfoManager.Instance.alterLevel(CurrLevelData.index.ToString(), stars);
         yield return new WaitForSeconds(1f);
         if(CurrLevelData.IsLastOneInChapter())
         {
-            PanelManager.Instance.PushPanel(new ChapterClearContext(index,stars));
+            PanelManager.Instance.PushPanel(new ChapterClearContext(newStars,stars));
 
         }
         else
         {            
-            PanelManager.Instance.PushPanel(new LevelClearContext(index,stars));
+            PanelManager.Instance.PushPanel(new LevelClearContext(newStars,stars));
         }
         
     }
