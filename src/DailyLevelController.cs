@@ -385,7 +385,7 @@ public class DailyLevelController : LevelController
             {
                 for (int j = 0; j < numCol; j++)
                 {
-                    bool isSetChilden = false;
+                    bool isMiddleCol = false;
                     if (null != wordFrame[i][j])
                     {
                         float x = 0;
@@ -416,7 +416,7 @@ public class DailyLevelController : LevelController
                             x = -wordFrame[i][j].GetComponent<RectTransform>().rect.width / 2;
                         }else if (wordFrame[i][2] != null)
                         {
-                            isSetChilden = true;
+                            isMiddleCol = true;
                             wordFrame[i][j].GetComponent<RectTransform>().anchorMin = new Vector2(.5f, 1);
                             wordFrame[i][j].GetComponent<RectTransform>().anchorMax = new Vector2(.5f, 1);
                             float start = (layoutRect.rect.width - wordFrame[i][0].
@@ -437,7 +437,7 @@ public class DailyLevelController : LevelController
                         // Rows split the height evenly, each frame at the centre of its band: with
                         // height 300 and 3 rows, row 0 sits at -50.
                         float y = layoutRect.rect.height / numRow * -(i + 0.5f);
-                        if (!isSetChilden)
+                        if (!isMiddleCol)
                         {
                             wordFrame[i][j].GetComponent<RectTransform>().anchoredPosition = new Vector2(x, y);
                         }

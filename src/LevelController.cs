@@ -511,7 +511,7 @@ public class LevelController : MonoBehaviour
             {
                 for (int j = 0; j < numCol; j++)
                 {
-                    bool isFourCol = false;
+                    bool isMiddleCol = false;
                     if (null != frames[i][j])
                     {
                         float offsetX = 0;
@@ -547,7 +547,7 @@ public class LevelController : MonoBehaviour
                         {
                             // A middle frame is placed in the middle of the space between the
                             // first and third frames, and uses the first frame's y.
-                            isFourCol = true;
+                            isMiddleCol = true;
                             frames[i][j].GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 1);
                             frames[i][j].GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 1);
                             float offsetTemp = (layoutRect.rect.width - frames[i][0].GetComponent<RectTransform>().rect.width - frames[i][2].GetComponent<RectTransform>().rect.width) / 2 + frames[i][0].GetComponent<RectTransform>().rect.width;
@@ -563,7 +563,7 @@ public class LevelController : MonoBehaviour
                         }
                         // Row centers: row i sits (i + 0.5) row heights below the top anchor.
                         float offsetY = (layoutRect.rect.height / numRow) * -(i + 0.5f);
-                        if (!isFourCol)
+                        if (!isMiddleCol)
                         {
                             frames[i][j].GetComponent<RectTransform>().anchoredPosition = new Vector2(offsetX, offsetY);
                         }
