@@ -39,8 +39,7 @@ public class DailyLevelController : LevelController
         int needWordLength = dcConfigModel.DC_WordLengthLimit[DailyChallengeManager.Instance.CurrentIndex];
 		// Stepping back one after RemoveAt keeps the loop from skipping the next word.
 		for(int i = 0; i < useAnswer.Count;i++){
-            string tempStr = useAnswer[i];
-            if(tempStr.Length < needWordLength){
+            if(useAnswer[i].Length < needWordLength){
                 useAnswer.RemoveAt(i);
                 i--;
             }
