@@ -213,9 +213,9 @@ public class DailyChallengeManager {
 
     }
 
-    public void SetCurrentIndex(int index = 1)
+    public void SetCurrentIndex(int step = 1)
     {
-        this.CurrentIndex += index;
+        this.CurrentIndex += step;
 
         PlayerPrefs.SetString(dailyDateKey, currDate);
 
